@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Captital.
+/// Capital.
 /// </summary>
-public class Captital : InteractiveElement
+public class Capital : InteractiveElement
 {
     public Transform[] points;
 
