@@ -59,7 +59,7 @@ public class ContractInfoScreen : ScreenController
 		if (player.contract.Length > 0) {
 			var contract = Contract.Find(player.contract);
 			
-			if (contract != null && !contract.finished) {
+			if (contract != null && !contract.completed) {
 				SetContract(contract);
 				
 				indicator.SetState(CONTRACT_LAYER);

@@ -33,7 +33,7 @@ public class WeeklyReport : UIContainer {
       timer -= UnityEngine.Time.deltaTime;
 
       if (timer <= 0) {
-        show = false;
+        base.show = false;
       }
     }
   }

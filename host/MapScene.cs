@@ -1,0 +1,189 @@
+// The host's "Map0" scene: what Unity's scene file would hold for the world map, built in code.
+// Art is a blank placeholder: a Texture with a name.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using static SceneBuilder;
+
+public static class MapScene
+{
+	// A row a string, z from 0 up: '.' land, '#' obstacle, '~' sea, a digit the weight of land.
+	static readonly string[] map = {
+		"........................",
+		"........................",
+		"........................",
+		".......#................",
+		".......#................",
+		".......#.......2222.....",
+		".......#................",
+		".......#................",
+		"........................",
+		"........................",
+		"........................",
+		"~~~~~~~~~~~~~~~~~~~~~~~~",
+		"~~~~~~~~~~~~~~~~~~~~~~~~",
+		"~~~~~~~~~~~~~~~~~~~~~~~~",
+		"........................",
+		"........................",
+	};
+
+	public static void Build()
+	{
+		var prefabs = Object("Prefabs");
+		var world = Add<World>("World");
+		world.cols = map[0].Length;
+		world.rows = map.Length;
+		world.map = map;
+		var time = world.gameObject.AddComponent<WorldTime>();
+		world.gameObject.AddComponent<MovementController>();
+		Add<FogOfWar>("FogOfWar");
+		var builder = Add<WorldBuilder>("WorldBuilder");
+		var resources = SharedScene.Resources(prefabs.transform);
+		var scrollManager = resources.gameObject.AddComponent<ScrollManager>();
+		scrollManager.scrolls = resources.scrolls;
+		scrollManager.scrollCount = 1;
+		var player = SharedScene.PlayerObject(resources.scrolls);
+		var worldMap = Add<WorldMap>("WorldMap");
+		worldMap.renderCamera = Object("WorldMapCamera", worldMap.transform).AddComponent<Camera>();
+
+		var hero = Add<Hero>("Hero", null, new Vector3(3, 0, 3));
+		hero.movement = AddMovement(hero, Movement.Type.Land, 4);
+		var cameraObject = Object("MapCamera", null, new Vector3(3, 10, -3));
+		cameraObject.tag = "MainCamera";
+		cameraObject.transform.rotation = Quaternion.Euler(60, 0, 0);
+		cameraObject.AddComponent<Camera>();
+		var heroController = Add<HeroController>("HeroController");
+		heroController.hero = hero;
+		heroController.dynamicCamera = cameraObject.AddComponent<DynamicCamera>();
+		var controller = Add<PlayerController>("PlayerController");
+		controller.player = player;
+		controller.heroController = heroController;
+
+		var scenario = Add<GrailScenario>("Scenario");
+		scenario.grail = Add<Grail>("Grail", scenario.transform, new Vector3(20, 0, 8));
+		scenario.grail.points = new Transform[0];
+		scenario.grail.cameraRenderer = Object("GrailCamera", scenario.grail.transform).AddComponent<Camera>();
+		scenario.grail.modelPrefab = Object("GrailModel", prefabs.transform);
+		foreach (var cell in new[] { new Vector3(2, 0, 8), new Vector3(20, 0, 8), new Vector3(12, 0, 1) })
+			Object("GrailPoint", scenario.transform, cell).tag = "GrailPoint";
+
+		var elements = Object("Elements").transform;
+		var capital = Add<Capital>("Capital", elements, new Vector3(3, 0, 6));
+		capital.obstacle = true;
+		capital.points = new[] { 2, 3, 4 }.Select(x => Object("point", capital.transform, new Vector3(x, 0, 6)).transform).ToArray();
+		var barrack = Element<Barrack>("Barrack", elements, 5, 1);
+		barrack.type = 1;
+		barrack.price = 20;
+		barrack.defaultPopulation = 15;
+		var castleBarrack = Element<Barrack>("CastleBarrack", elements, 13, 8);
+		castleBarrack.type = 2;
+		castleBarrack.price = 60;
+		castleBarrack.rank = 1;
+		castleBarrack.defaultPopulation = 6;
+		var castle = Element<Castle>("Castle", elements, 16, 8);
+		castle.army = Army(new[] { 3, 12 }, new[] { 0, 30 });
+		castle.reward = 500;
+		castle.barrack = castleBarrack;
+		castle.contract = Contract(castle.transform, "Black Knight", "Castle", "Stole the king's horse", 300);
+		var crypt = Element<Crypt>("Crypt", elements, 15, 2);
+		crypt.army = Army(new[] { 4, 20 });
+		crypt.artifact = resources.GetComponent<ArtifactManager>().artifacts[0];
+		crypt.setting = 1;
+		var town = Element<Town>("Town", elements, 9, 3);
+		town.crypts = new[] { crypt };
+		town.contract = castle.contract;
+		var chest = Element<Chest>("Chest", elements, 6, 4);
+		chest.gold = 150;
+		Element<Chest>("Chest2", elements, 10, 8);
+		var piece = Element<MapPiece>("MapPiece", elements, 4, 9);
+		piece.model = Add<AObject>("model", piece.transform, piece.position);
+		piece.description = "A piece of the grail map.";
+		var guild = Element<MagicGuild>("MagicGuild", elements, 11, 1);
+		guild.scrolls = resources.scrolls.Take(3).ToArray();
+		guild.crystal = Object("crystal", guild.transform).transform;
+		var ship = Element<Ship>("Ship", elements, 6, 11);
+		ship.movement = AddMovement(ship, Movement.Type.Sea, 4);
+		ship.model = Object("model", ship.transform, ship.position).transform;
+		ship.audioSource = ship.gameObject.AddComponent<AudioSource>();
+		ship.moveClips = SharedScene.Clips("move", 3);
+		var spawner = Add<GangSpawner>("GangSpawner", elements, new Vector3(19, 0, 3));
+		spawner.id = "gang0";
+		spawner.gangPrefab = Add<Gang>("Gang", prefabs.transform);
+		spawner.gangPrefab.obstacle = true;
+		spawner.level = 1;
+		spawner.leadership = 1;
+		spawner.reward = 200;
+		spawner.spawnRange = 4;
+
+		var ui = SharedScene.UIRoot<HUD>("HUD", MapHud);
+
+		Activate(world, time, resources, player, worldMap, hero, cameraObject.transform, heroController,
+			scenario, elements, ui, controller, builder);
+	}
+
+	static void MapHud(HUD hud)
+	{
+		hud.screen = UI<UIScreen>("screen", hud.transform);
+		var layer = UI<UILayer>("default", hud.screen.transform);
+		hud.playerStatusBar = UI<PlayerStatusBar>("playerStatusBar", layer.transform, bar =>
+			bar.tabButtons = Many<UITabButton>("tab", 5, bar.transform).ToList());
+		hud.infoButton = UI<UIButton>("infoButton", layer.transform);
+		hud.infoScreens = new ScreenController[] {
+			UI<HeroInfoScreen>("heroInfo", hud.screen.transform, s => s.screen = hud.screen),
+			UI<MagicInfoScreen>("magicInfo", hud.screen.transform, s => s.screen = hud.screen),
+			UI<ContractInfoScreen>("contractInfo", hud.screen.transform, s => s.screen = hud.screen),
+			UI<GrailMapScreen>("grailMap", hud.screen.transform, s => s.screen = hud.screen),
+			UI<WorldMapScreen>("worldMap", hud.screen.transform, s => {
+				s.screen = hud.screen;
+				s.mapRenderer = Object("map", s.transform).AddComponent<MeshRenderer>();
+				s.mapRenderer.material = new Material();
+				s.maskSize = 32;
+				s.miniMapSize = 256;
+				s.mapWorldSize = 32;
+				s.mapViewSize = 16;
+			}),
+		};
+		hud.screen.layers = new List<UIElement> { layer };
+		hud.screen.layers.AddRange(hud.infoScreens.Select(s => s.view));
+		hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
+			d.creatureInfos = Many<CreatureInfo>("creature", 5, d.transform));
+		UI<CreatureInfoDialog>("creatureInfoDialog", dialogRoot);
+		UI<CreatureDismissDialog>("creatureDismissDialog", dialogRoot);
+		UI<ItemInfoDialog>("itemInfoDialog", dialogRoot);
+	}
+
+	static T Element<T>(string name, Transform parent, int x, int z) where T : InteractiveElement
+	{
+		var element = Add<T>(name, parent, new Vector3(x, 0, z));
+		element.id = name;
+		element.obstacle = true;
+		element.initInWorld = true;
+		return element;
+	}
+
+	static Movement AddMovement(AObject owner, Movement.Type type, float speed)
+	{
+		var movement = owner.gameObject.AddComponent<Movement>();
+		movement.type = type;
+		movement.speed = speed;
+		return movement;
+	}
+
+	static Army Army(params int[][] troops)
+	{
+		var army = new Army();
+		foreach (var troop in troops)
+			army.AddCreature(troop[0], troop[1]);
+		return army;
+	}
+
+	static Contract Contract(Transform parent, string person, string location, string crime, int reward)
+	{
+		var contract = Add<Contract>(person, parent);
+		contract.person = person;
+		contract.location = location;
+		contract.crime = crime;
+		contract.reward = reward;
+		return contract;
+	}
+}

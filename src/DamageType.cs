@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a strike: weapons are stopped by armour, magic is not.
+/// </summary>
+public enum DamageType {
+	Physical,
+	Magic
+}

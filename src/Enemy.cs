@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// The opponent of a battle: what it is, its element id, the battle setting and its army. Kept as
+/// text under a key while the battle scene runs.
+/// </summary>
+public class Enemy
+{
+	const char SEPARATOR = '|';
+
+	public enum Type
+	{
+		Gang,
+		Castle,
+		Crypt
+	}
+
+	public Type type;
+	public string id;
+	public int setting;
+	public Army army;
+
+	/// <summary>
+	/// The key GangSpawner and Fortress read, so a beaten enemy stays beaten.
+	/// </summary>
+	public bool defeated
+	{
+		get { return PlayerPrefs.GetInt(DEFEATED, 0) > 0; }
+		set { PlayerPrefs.SetInt(DEFEATED, value ? 1 : 0); }
+	}
+
+	string DEFEATED { get { return string.Format("player.{0}.enemy.{1}.defeated", Player.id, id); } }
+
+	public Enemy(Type type, string id, int setting, Army army)
+	{
+		this.type = type;
+		this.id = id;
+		this.setting = setting;
+		this.army = army;
+	}
+
+	public void Save(string key)
+	{
+		PlayerPrefs.SetString(key, string.Join(SEPARATOR.ToString(), (int)type, id, setting, army.Pack()));
+	}
+
+	/// <summary>
+	/// Null when nothing was saved under the key.
+	/// </summary>
+	public static Enemy Load(string key)
+	{
+		string[] values = PlayerPrefs.GetString(key, string.Empty).Split(SEPARATOR);
+		if (values.Length < 4)
+		{
+			return null;
+		}
+		return new Enemy((Type)int.Parse(values[0]), values[1], int.Parse(values[2]), new Army(values[3]));
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The size of a nine-sliced plane, such as a dialog frame. Here it only keeps the size.
+/// </summary>
+public class PlaneNineEditor : MonoBehaviour {
+
+	public Vector2 size;
+}

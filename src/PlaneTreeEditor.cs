@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The size of a three-sliced plane, such as the status bar border. Here it only keeps the size.
+/// </summary>
+public class PlaneTreeEditor : MonoBehaviour {
+
+	public Vector2 size;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A container that is one layer of a screen.
+/// </summary>
+public class UILayer : UIContainer {
+}
