@@ -135,7 +135,7 @@ public class GameHost
 		return lines;
 	}
 
-	/// <summary>Every shown controller, and under it the texts it shows.</summary>
+	/// <summary>Every shown controller, the texts shown, and where the hero or each living unit stands.</summary>
 	List<string> Look()
 	{
 		var lines = new List<string>();
@@ -144,7 +144,16 @@ public class GameHost
 		foreach (var text in Visible<UIText>())
 			if (!string.IsNullOrEmpty(text.text))
 				lines.Add("  " + Path(text.gameObject) + ": " + text.text);
+		foreach (var hero in Engine.allObjects.SelectMany(o => o.GetComponents<Hero>()))
+			lines.Add("Hero at " + Cell(hero.position) + (hero.ship != null ? " aboard the ship" : ""));
+		foreach (var creature in Engine.allObjects.SelectMany(o => o.GetComponents<Creature>()).Where(c => c.alive))
+			lines.Add(creature.faction + " " + creature.name + " x" + creature.count + " at " + Cell(creature.position));
 		return lines;
+	}
+
+	static string Cell(Vector3 position)
+	{
+		return Mathf.RoundToInt(position.x) + " " + Mathf.RoundToInt(position.z);
 	}
 
 	public static IEnumerable<T> Visible<T>() where T : Component

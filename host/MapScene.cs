@@ -43,6 +43,7 @@ public static class MapScene
 		scrollManager.scrolls = resources.scrolls;
 		scrollManager.scrollCount = 1;
 		var player = SharedScene.PlayerObject(resources.scrolls);
+		player.defaultMoney = 500;
 		var worldMap = Add<WorldMap>("WorldMap");
 		worldMap.renderCamera = Object("WorldMapCamera", worldMap.transform).AddComponent<Camera>();
 

@@ -195,8 +195,9 @@ public class Player : AObject
 	#region Player properties
 	public int money
 	{
-		// Reads storage every time. moneyCache is written here but never read in this class.
-		get { return PlayerPrefs.GetInt(MONEY, 0); }
+		// Reads storage every time, defaultMoney for a new save. moneyCache is written here but never
+		// read in this class.
+		get { return PlayerPrefs.GetInt(MONEY, defaultMoney); }
 		set
 		{
 			moneyCache = value;
