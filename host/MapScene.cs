@@ -36,11 +36,12 @@ public static class MapScene
 		world.map = map;
 		var time = world.gameObject.AddComponent<WorldTime>();
 		world.gameObject.AddComponent<MovementController>();
-		Add<FogOfWar>("FogOfWar");
+		var fog = Add<FogOfWar>("FogOfWar");
 		var builder = Add<WorldBuilder>("WorldBuilder");
 		var resources = SharedScene.Resources(prefabs.transform);
 		var scrollManager = resources.gameObject.AddComponent<ScrollManager>();
-		scrollManager.scrolls = resources.scrolls;
+		// One scroll hides in one of the two chests; the other keeps its gold.
+		scrollManager.scrolls = resources.scrolls.Take(1).ToArray();
 		scrollManager.scrollCount = 1;
 		var player = SharedScene.PlayerObject(resources.scrolls);
 		player.defaultMoney = 500;
@@ -81,21 +82,28 @@ public static class MapScene
 		castleBarrack.price = 60;
 		castleBarrack.rank = 1;
 		castleBarrack.defaultPopulation = 6;
-		var castle = Element<Castle>("Castle", elements, 16, 8);
-		castle.army = Army(new[] { 3, 12 }, new[] { 0, 30 });
+		var castle = Element<Castle>("Tintagel", elements, 16, 8);
+		castle.level = 2;
+		castle.leadership = 400;
 		castle.reward = 500;
 		castle.barrack = castleBarrack;
-		castle.contract = Contract(castle.transform, "Black Knight", "Castle", "Stole the king's horse", 300);
-		var crypt = Element<Crypt>("Crypt", elements, 15, 2);
-		crypt.army = Army(new[] { 4, 20 });
+		castle.contract = Contract(castle.transform, "Black Knight", "Tintagel", "stealing the king's horse", 300);
+		var crypt = Element<Crypt>("Old Crypt", elements, 15, 2);
+		crypt.level = 3;
+		crypt.leadership = 150;
 		crypt.artifact = resources.GetComponent<ArtifactManager>().artifacts[0];
 		crypt.setting = 1;
-		var town = Element<Town>("Town", elements, 9, 3);
+		crypt.barrack = Add<Barrack>("CryptBarrack", crypt.transform, crypt.position);
+		crypt.barrack.id = "CryptBarrack";
+		crypt.barrack.type = 4;
+		crypt.barrack.price = 15;
+		crypt.barrack.defaultPopulation = 20;
+		var town = Element<Town>("Avalon", elements, 9, 3);
 		town.crypts = new[] { crypt };
 		town.contract = castle.contract;
 		var chest = Element<Chest>("Chest", elements, 6, 4);
 		chest.gold = 150;
-		Element<Chest>("Chest2", elements, 10, 8);
+		Element<Chest>("Chest2", elements, 10, 8).gold = 100;
 		var piece = Element<MapPiece>("MapPiece", elements, 4, 9);
 		piece.model = Add<AObject>("model", piece.transform, piece.position);
 		piece.description = "A piece of the grail map.";
@@ -118,7 +126,7 @@ public static class MapScene
 
 		var ui = SharedScene.UIRoot<HUD>("HUD", MapHud);
 
-		Activate(world, time, resources, player, worldMap, hero, cameraObject.transform, heroController,
+		Activate(world, time, fog, resources, player, worldMap, hero, cameraObject.transform, heroController,
 			scenario, elements, ui, controller, builder);
 	}
 
@@ -149,6 +157,14 @@ public static class MapScene
 		hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
 			d.creatureInfos = Many<CreatureInfo>("creature", 5, d.transform));
 		UI<CreatureInfoDialog>("creatureInfoDialog", dialogRoot);
+		// The recruit slider's track runs from 1 left of its centre to 1 right, where its value label sits.
+		hud.recruitDialog = UI<RecruitDialog>("recruitDialog", dialogRoot);
+		hud.recruitDialog.slider.length = 2;
+		hud.recruitDialog.slider.label.transform.localPosition = Vector3.right;
+		hud.magicGuildDialog = UI<MagicGuildDialog>("magicGuildDialog", dialogRoot, d => {
+			d.spellButtons = Many<UIButton>("spellButton", 3, d.transform).ToList();
+			d.spellViews = Many<UISpellView>("spellView", 3, d.transform);
+		});
 		UI<CreatureDismissDialog>("creatureDismissDialog", dialogRoot);
 		UI<ItemInfoDialog>("itemInfoDialog", dialogRoot);
 	}
@@ -168,14 +184,6 @@ public static class MapScene
 		movement.type = type;
 		movement.speed = speed;
 		return movement;
-	}
-
-	static Army Army(params int[][] troops)
-	{
-		var army = new Army();
-		foreach (var troop in troops)
-			army.AddCreature(troop[0], troop[1]);
-		return army;
 	}
 
 	static Contract Contract(Transform parent, string person, string location, string crime, int reward)

@@ -14,6 +14,7 @@ public static class SharedScene
 		new object[] { "Knight", 35f, 3, 6f, 10f, 0f, 10, Creature.MoraleGroup.People },
 		new object[] { "Wolf", 15f, 4, 3f, 5f, 0f, 4, Creature.MoraleGroup.Beasts },
 		new object[] { "Skeleton", 8f, 2, 2f, 4f, 0f, 2, Creature.MoraleGroup.Undead },
+		new object[] { "Dwarf", 20f, 2, 3f, 5f, 0f, 5, Creature.MoraleGroup.Dwarves },
 	};
 
 	static readonly string[] skills = { "attack", "defence", "sorcery", "knowledge", "necromancy", "estates", "resistance", "leadership" };

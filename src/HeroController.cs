@@ -24,6 +24,7 @@ public class HeroController : MonoBehaviour
 
 	World world;
 	Player player;
+	HUD hud;
 	InteractiveElement target;
 	Vector3 home;
 	Vector2 touchStart;
@@ -52,6 +53,7 @@ public class HeroController : MonoBehaviour
 		if (world != null) return;
 		world = World.Find();
 		player = Player.Find();
+		hud = UIController.Find<HUD>();
 		home = world.GetPosition(hero.position);
 		if (dynamicCamera != null && dynamicCamera.target == null) dynamicCamera.target = hero.goTransform;
 		hero.onTurnStarted += OnTurnStarted;
@@ -147,7 +149,8 @@ public class HeroController : MonoBehaviour
 		} else if (touch.phase == TouchPhase.Moved) {
 			dragged |= (touch.position - touchStart).sqrMagnitude > TAP_DISTANCE * TAP_DISTANCE;
 		} else if (touch.phase == TouchPhase.Ended) {
-			bool captured = UIManager.current != null && UIManager.current.isTouchCaptured;
+			// While a dialog hides the HUD, the map takes no taps.
+			bool captured = UIManager.current != null && UIManager.current.isTouchCaptured || hud != null && !hud.show;
 			if (!dragged && !captured) Tap(touch.position);
 			dragged = false;
 		}
@@ -197,6 +200,9 @@ public class HeroController : MonoBehaviour
 			hero.ship.landingPoint = point;
 			target = hero.ship;
 		}
+		// A bare cell he cannot stand on (a wall, or the sea from land) leaves him standing.
+		Movement.Type type = hero.ship != null ? Movement.Type.Sea : Movement.Type.Land;
+		if (target == null && world.GetElement(location) == null && !world.IsPassable(location, type)) return;
 		if (!hero.Move(point)) target = null;
 	}
 
