@@ -51,6 +51,8 @@ public static class BattleScene
 				d.pageView = UI<UIPageView>("pageView", d.transform, p => p.buttons = Enumerable.Range(0, 4).Select(i =>
 					UI<UIButton>("scroll" + i, p.transform, b => { b.view = b.gameObject.AddComponent<UIScrollButtonView>(); Fill(b.view); })).ToList()));
 		});
+		// The scene starts with the HUD alone; the first battle's tips dialog then takes its place.
+		ui.Show("BattleHUD");
 
 		Activate(world, resources, player, cameraObject.transform, playerSide, enemySide, scenario, ui);
 	}

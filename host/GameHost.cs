@@ -98,7 +98,8 @@ public class GameHost
 		Settle();
 	}
 
-	/// <summary>Runs frames until the texts and places on screen stay the same for a while.</summary>
+	/// <summary>Runs frames until the texts and places on screen stay the same for a while and no call
+	/// is scheduled (a battle's unit thinking or acting).</summary>
 	void Settle()
 	{
 		string last = null;
@@ -107,9 +108,14 @@ public class GameHost
 		{
 			Engine.Frame();
 			string now = Signature();
-			same = now == last ? same + 1 : 0;
+			same = now == last && !Busy() ? same + 1 : 0;
 			last = now;
 		}
+	}
+
+	static bool Busy()
+	{
+		return Engine.allObjects.SelectMany(o => o.GetComponents<MonoBehaviour>()).Any(m => m.IsInvoking());
 	}
 
 	static string Signature()
@@ -135,7 +141,7 @@ public class GameHost
 		return lines;
 	}
 
-	/// <summary>Every shown controller, the texts shown, and where the hero or each living unit stands.</summary>
+	/// <summary>Every shown controller, the texts shown, the grail map's uncovered pieces, and where the hero or each living unit stands.</summary>
 	List<string> Look()
 	{
 		var lines = new List<string>();
@@ -144,10 +150,15 @@ public class GameHost
 		foreach (var text in Visible<UIText>())
 			if (!string.IsNullOrEmpty(text.text))
 				lines.Add("  " + Path(text.gameObject) + ": " + text.text);
+		foreach (var puzzle in Visible<UIPuzzle>())
+			lines.Add("  " + Path(puzzle.gameObject) + ": " + puzzle.elements.Count(e => !e.meshRenderer.enabled) + " of " + puzzle.elements.Length + " pieces uncovered");
 		foreach (var hero in Engine.allObjects.SelectMany(o => o.GetComponents<Hero>()))
 			lines.Add("Hero at " + Cell(hero.position) + (hero.ship != null ? " aboard the ship" : ""));
 		foreach (var creature in Engine.allObjects.SelectMany(o => o.GetComponents<Creature>()).Where(c => c.alive))
-			lines.Add(creature.faction + " " + creature.name + " x" + creature.count + " at " + Cell(creature.position));
+			lines.Add(creature.faction + " " + creature.name + " x" + creature.count + " at " + Cell(creature.position)
+				+ (BattleScenario.Find().activeUnit == creature ? ", to act" : ""));
+		foreach (var obstacle in Engine.allObjects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Obstacle>()))
+			lines.Add("Obstacle at " + Cell(obstacle.position));
 		return lines;
 	}
 

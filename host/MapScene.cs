@@ -1,5 +1,6 @@
 // The host's "Map0" scene: what Unity's scene file would hold for the world map, built in code.
 // Art is a blank placeholder: a Texture with a name.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -138,12 +139,18 @@ public static class MapScene
 			bar.tabButtons = Many<UITabButton>("tab", 5, bar.transform).ToList());
 		hud.infoButton = UI<UIButton>("infoButton", layer.transform);
 		hud.infoScreens = new ScreenController[] {
-			UI<HeroInfoScreen>("heroInfo", hud.screen.transform, s => s.screen = hud.screen),
-			UI<MagicInfoScreen>("magicInfo", hud.screen.transform, s => s.screen = hud.screen),
-			UI<ContractInfoScreen>("contractInfo", hud.screen.transform, s => s.screen = hud.screen),
-			UI<GrailMapScreen>("grailMap", hud.screen.transform, s => s.screen = hud.screen),
+			HeroInfo(hud.screen),
+			MagicInfo(hud.screen),
+			ContractInfo(hud.screen),
+			// The grail map: 25 pieces, each a cover whose renderer hides that part of the map.
+			UI<GrailMapScreen>("grailMap", hud.screen.transform, s => {
+				s.screen = hud.screen;
+				s.puzzle = UI<UIPuzzle>("puzzle", s.transform, p => p.elements = Enumerable.Range(0, 25).Select(i =>
+					UI<UIPuzzleElement>("piece" + i, p.transform, e => e.meshRenderer = Object("cover", e.transform).AddComponent<MeshRenderer>())).ToArray());
+			}),
 			UI<WorldMapScreen>("worldMap", hud.screen.transform, s => {
 				s.screen = hud.screen;
+				Label("title", s.transform, "World Map");
 				s.mapRenderer = Object("map", s.transform).AddComponent<MeshRenderer>();
 				s.mapRenderer.material = new Material();
 				s.maskSize = 32;
@@ -167,6 +174,101 @@ public static class MapScene
 		});
 		UI<CreatureDismissDialog>("creatureDismissDialog", dialogRoot);
 		UI<ItemInfoDialog>("itemInfoDialog", dialogRoot);
+		// A new rank offers one skill (layer 0) or a choice of two (layer 1).
+		hud.newRankDialog = UI<NewRankDialog>("newRankDialog", dialogRoot, d => {
+			d.skillsScreen = UI<UIScreen>("skillsScreen", d.transform);
+			var single = UI<UILayer>("single", d.skillsScreen.transform);
+			var choice = UI<UILayer>("choice", d.skillsScreen.transform);
+			d.skillsScreen.layers = new List<UIElement> { single, choice };
+			d.skillView = UI<UISkillTabButtonView>("skillView", single.transform);
+			d.buttons = Enumerable.Range(0, 2).Select(i =>
+				UI<UITabButton>("skill" + i, choice.transform, b => b.view = UI<UISkillTabButtonView>("view", b.transform))).ToList();
+		});
+		// Settings: the camera's sensitivity in tenths, the sound 0..2 by name; each slider's track runs from 1
+		// left of its centre to 1 right, where its value label sits.
+		var settings = hud.settingsDialog = UI<SettingsDialog>("settingsDialog", dialogRoot);
+		foreach (var slider in new[] { settings.sensitivitySlider, settings.soundSlider })
+		{
+			slider.length = 2;
+			slider.label.transform.localPosition = Vector3.right;
+		}
+		settings.sensitivitySlider.format = settings.sensitivitySlider.gameObject.AddComponent<UISliderDotFormat>();
+		settings.soundSlider.maxValue = 2;
+		settings.soundSlider.format = settings.soundSlider.gameObject.AddComponent<UISliderEnumFormat>();
+		((UISliderEnumFormat)settings.soundSlider.format).values = new[] { "Off", "Sounds", "Music" };
+	}
+
+	/// <summary>The hero screen's two tabs: the army (troop slots to tap or drag over one another, the weekly
+	/// income) and the hero (score, experience, artifacts, skills).</summary>
+	static HeroInfoScreen HeroInfo(UIScreen screen)
+	{
+		UILayer army = null, hero = null;
+		var info = UI<HeroInfoScreen>("heroInfo", screen.transform, s => {
+			s.screen = screen;
+			s.infoScreen = UI<UIScreen>("infoScreen", s.transform);
+			army = UI<UILayer>("army", s.infoScreen.transform);
+			hero = UI<UILayer>("hero", s.infoScreen.transform);
+			s.infoScreen.layers = new List<UIElement> { army, hero };
+			s.tabButtons = Many<UITabButton>("tab", 2, s.transform).ToList();
+			s.sortBar = UI<UISortBar>("sortBar", army.transform, b =>
+				b.slots = Many<CreatureInfo>("slot", Army.SIZE, b.transform).ToList<UIInteractiveSlot>());
+			s.artifactButtons = Buttons<UIArtifactButtonView>("artifact", Enum.GetValues(typeof(ArtifactType)).Length, hero.transform);
+			s.skillButtons = Buttons<UISkillButtonView>("skill", 4, hero.transform);
+		});
+		Move(info, army.transform, "salaryLabel", "castleLabel", "armyLabel", "profitLabel");
+		Move(info, hero.transform, "scoreLabel", "expLabel");
+		// The slots stand in a row on the sort bar, in a strip of the UI plane of their own.
+		var bar = info.sortBar;
+		bar.size = new Vector2(4 * Army.SIZE, 4);
+		bar.transform.position = new Vector3(110, 70, 0);
+		for (int i = 0; i < Army.SIZE; i++)
+		{
+			bar.slots[i].transform.position = bar.position + Vector3.right * 4 * (i - 2);
+			bar.slots[i].animationSpeed = 20;
+		}
+		return info;
+	}
+
+	/// <summary>The magic screen: the player's scrolls three a page, each button with its scroll view.</summary>
+	static MagicInfoScreen MagicInfo(UIScreen screen)
+	{
+		return UI<MagicInfoScreen>("magicInfo", screen.transform, s => {
+			s.screen = screen;
+			Label("title", s.transform, "Magic Scrolls");
+			s.pageView = UI<UIPageView>("pageView", s.transform, p => p.buttons = Enumerable.Range(0, 3).Select(i =>
+				UI<UIButton>("scroll" + i, p.transform, b => { b.view = b.gameObject.AddComponent<UIScrollButtonView>(); Fill(b.view); })).ToList());
+		});
+	}
+
+	/// <summary>The contract screen: its indicator shows that there is none (state 0) or the contract (state 1).</summary>
+	static ContractInfoScreen ContractInfo(UIScreen screen)
+	{
+		UILayer contract = null;
+		var info = UI<ContractInfoScreen>("contractInfo", screen.transform, s => {
+			s.screen = screen;
+			s.indicator = UI<UIIndicator>("indicator", s.transform);
+			contract = UI<UILayer>("contract", s.indicator.transform);
+			s.indicator.states = new UIElement[] { Label("none", s.indicator.transform, "You have no contract."), contract };
+		});
+		Move(info, contract.transform, "personLabel", "locationLabel", "rewardLabel", "crimeLabel");
+		return info;
+	}
+
+	static UIText Label(string name, Transform parent, string text)
+	{
+		return UI<UIText>(name, parent, t => t.text = text);
+	}
+
+	static List<UIButton> Buttons<T>(string name, int count, Transform parent) where T : UIButtonView
+	{
+		return Enumerable.Range(0, count).Select(i => UI<UIButton>(name + i, parent, b => b.view = UI<T>("view", b.transform))).ToList();
+	}
+
+	/// <summary>Moves the objects of the owner's fields under parent.</summary>
+	static void Move(Component owner, Transform parent, params string[] fields)
+	{
+		foreach (var field in fields)
+			((Component)owner.GetType().GetField(field).GetValue(owner)).transform.parent = parent;
 	}
 
 	static T Element<T>(string name, Transform parent, int x, int z) where T : InteractiveElement

@@ -1,6 +1,7 @@
 // The host's objects that both scenes hold: the creature and scroll prefabs, the player with his
 // skills, the sound managers and the UI root.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using static SceneBuilder;
@@ -17,7 +18,17 @@ public static class SharedScene
 		new object[] { "Dwarf", 20f, 2, 3f, 5f, 0f, 5, Creature.MoraleGroup.Dwarves },
 	};
 
-	static readonly string[] skills = { "attack", "defence", "sorcery", "knowledge", "necromancy", "estates", "resistance", "leadership" };
+	/// <summary>id, the effect each level adds, a percent or not, the description of the effect {0}.</summary>
+	static readonly object[][] skills = {
+		new object[] { "attack", 1f, false, "The attack of your troops rises by {0}." },
+		new object[] { "defence", 1f, false, "The armor of your troops rises by {0}." },
+		new object[] { "sorcery", 0.5f, true, "Your spells are {0}% stronger." },
+		new object[] { "knowledge", 1f, false, "Scrolls learnt every week: {0}." },
+		new object[] { "necromancy", 0.1f, true, "{0}% of the enemies slain rise as your skeletons." },
+		new object[] { "estates", 100f, false, "Your estates bring {0} gold every week." },
+		new object[] { "resistance", 0.1f, true, "Your troops resist {0}% of enemy magic." },
+		new object[] { "leadership", 1f, false, "The morale of your troops rises by {0}." },
+	};
 
 	/// <summary>The object that holds the pools of prefabs and the sound managers.</summary>
 	public static MagicController Resources(Transform prefabs)
@@ -36,13 +47,18 @@ public static class SharedScene
 		var sound = root.AddComponent<SoundManager>();
 		sound.audioSource = root.AddComponent<AudioSource>();
 		sound.clips = Clips("clip", Enum.GetValues(typeof(SoundManager.Clip)).Length);
-		var music = Add<BackgroundSoundManager>("Music", root.transform);
-		music.audioSource = music.gameObject.AddComponent<AudioSource>();
-		music.volume = 1;
-		music.fadeTime = 1;
-		music.clips = Clips("theme", 2).ToList();
-		music.menuThemeClip = new AudioClip { name = "menu" };
-		music.battleThemeClip = new AudioClip { name = "battle" };
+		// The music is a root of its own: it keeps itself across scene loads, so only the first scene makes it.
+		if (BackgroundSoundManager.Find() == null)
+		{
+			var music = Add<BackgroundSoundManager>("Music");
+			music.audioSource = music.gameObject.AddComponent<AudioSource>();
+			music.volume = 1;
+			music.fadeTime = 1;
+			music.clips = Clips("theme", 2).ToList();
+			music.menuThemeClip = new AudioClip { name = "menu" };
+			music.battleThemeClip = new AudioClip { name = "battle" };
+			music.gameObject.SetActive(true);
+		}
 		var magic = root.AddComponent<MagicController>();
 		var effect = Add<Effect>("Effect", prefabs);
 		var fire = Add<DamageMagicScroll>("Fireball", root.transform);
@@ -98,18 +114,19 @@ public static class SharedScene
 	{
 		var player = Add<Player>("Player");
 		var controller = Add<PlayerSkillsController>("Skills", player.transform);
-		controller.skills = skills.Select((id, i) => {
+		controller.skills = skills.Select((row, i) => {
+			var id = (string)row[0];
 			var type = (PlayerSkill.Type)i;
-			var skill = type == PlayerSkill.Type.Knowledge ? Add<KnowledgeSkill>(id, controller.transform)
-				: type == PlayerSkill.Type.Necromancy ? Add<NecromancySkill>(id, controller.transform)
-				: Add<PlayerSkill>(id, controller.transform);
+			var name = char.ToUpper(id[0]) + id.Substring(1);
+			var skill = type == PlayerSkill.Type.Knowledge ? Add<KnowledgeSkill>(name, controller.transform)
+				: type == PlayerSkill.Type.Necromancy ? Add<NecromancySkill>(name, controller.transform)
+				: Add<PlayerSkill>(name, controller.transform);
 			skill.id = id;
 			skill.type = type;
 			skill.icon = new Texture { name = id };
-			skill.effects = type == PlayerSkill.Type.Necromancy || type == PlayerSkill.Type.Resistance ? new[] { 0, 0.1f, 0.2f, 0.3f }
-				: type == PlayerSkill.Type.Estates ? new[] { 0, 100f, 200f, 300f } : new[] { 0, 1f, 2f, 3f };
-			skill.descriptionFormat = char.ToUpper(id[0]) + id.Substring(1) + ": {0}";
-			skill.descriptionValues = skill.effects.Select(e => "+" + e).ToArray();
+			skill.effects = Enumerable.Range(0, 4).Select(level => level * (float)row[1]).ToArray();
+			skill.descriptionFormat = (string)row[3];
+			skill.descriptionValues = skill.effects.Select(e => ((bool)row[2] ? e * 100 : e).ToString("0.##", CultureInfo.InvariantCulture)).ToArray();
 			return skill;
 		}).ToArray();
 		((NecromancySkill)controller.skills[4]).creatureType = 4;

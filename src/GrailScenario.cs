@@ -127,10 +127,10 @@ public class GrailScenario : WorldScenario {
 		}
 		else {	
 			points.Add(point);
+			hud.messageDialog.Show(MESSAGE, NOTHING_FOUND);
 		
 			// A miss passes diggingTime * 10 to NextTurn, which is 70 with the default value.
 			world.worldTime.NextTurn (diggingTime * 10);
-			hud.messageDialog.Show(MESSAGE, NOTHING_FOUND);
 		}
 	}
 

@@ -12,7 +12,7 @@ public static class Highscores
 
 	public static void AddHighscore(int rank, int score, int days)
 	{
-		List<string> list = new List<string>(PlayerPrefs.HasKey(HIGHSCORES) ? PlayerPrefsX.GetStringArray(HIGHSCORES) : new string[0]);
+		List<string> list = new List<string>(PlayerPrefsX.GetStringArray(HIGHSCORES));
 		list.Add(string.Format("{0};{1};{2}", score, rank, days));
 		list.Sort((a, b) => int.Parse(b.Split(';')[0]).CompareTo(int.Parse(a.Split(';')[0])));
 		if (list.Count > COUNT) list.RemoveRange(COUNT, list.Count - COUNT);
