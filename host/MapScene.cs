@@ -58,9 +58,6 @@ public static class MapScene
 		var heroController = Add<HeroController>("HeroController");
 		heroController.hero = hero;
 		heroController.dynamicCamera = cameraObject.AddComponent<DynamicCamera>();
-		var controller = Add<PlayerController>("PlayerController");
-		controller.player = player;
-		controller.heroController = heroController;
 
 		var scenario = Add<GrailScenario>("Scenario");
 		scenario.grail = Add<Grail>("Grail", scenario.transform, new Vector3(20, 0, 8));
@@ -120,12 +117,18 @@ public static class MapScene
 		spawner.id = "gang0";
 		spawner.gangPrefab = Add<Gang>("Gang", prefabs.transform);
 		spawner.gangPrefab.obstacle = true;
+		spawner.gangPrefab.initInWorld = true;
 		spawner.level = 1;
 		spawner.leadership = 1;
 		spawner.reward = 200;
 		spawner.spawnRange = 4;
 
 		var ui = SharedScene.UIRoot<HUD>("HUD", MapHud);
+		// Made after the HUD so that the HUD starts first: its handlers of a dialog's close run before the
+		// controller's, which may open the next dialog (a new rank after a battle's reward).
+		var controller = Add<PlayerController>("PlayerController");
+		controller.player = player;
+		controller.heroController = heroController;
 
 		Activate(world, time, fog, resources, player, worldMap, hero, cameraObject.transform, heroController,
 			scenario, elements, ui, controller, builder);
@@ -161,6 +164,10 @@ public static class MapScene
 		};
 		hud.screen.layers = new List<UIElement> { layer };
 		hud.screen.layers.AddRange(hud.infoScreens.Select(s => s.view));
+		hud.attackDialog = UI<AttackDialog>("attackDialog", dialogRoot, d =>
+			d.creatureInfos = Many<CreatureInfo>("creature", Army.SIZE, d.transform));
+		// The defeat dialog's text is fixed in the scene: the same for a lost battle and a surrender.
+		hud.defeatDialog = UI<DefeatDialog>("defeatDialog", dialogRoot, d => Label("info", d.transform, "The battle is lost. Your hero returns to the capital."));
 		hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
 			d.creatureInfos = Many<CreatureInfo>("creature", 5, d.transform));
 		UI<CreatureInfoDialog>("creatureInfoDialog", dialogRoot);
