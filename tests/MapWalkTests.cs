@@ -13,12 +13,14 @@ public class MapWalkTests : HostTests
 	}
 
 	[Fact]
-	public void HeroWalksAndDaysPass()
+	public void HeroWalksAroundTheWallAndDaysPass()
 	{
 		PastIntro();
 		Assert.False(FogOfWar.Find().IsVisible(new Vector3(10, 0, 5)));
 
-		var shown = Run("go 10 5", "go 0 0", "look");
+		Assert.Contains("Hero at 10 5", Run("go 10 5", "look"));
+		Assert.True(turns > 7, "straight through the wall would be 7 steps, took " + turns);
+		var shown = Run("go 0 0", "look");
 
 		Assert.Contains("Hero at 0 0", shown);
 		Assert.Contains("998 Days Left", shown);
@@ -33,14 +35,6 @@ public class MapWalkTests : HostTests
 		Assert.Contains("Hero at 6 11 aboard the ship", Run("go 6 10", "go 6 11", "look"));
 		Assert.Contains("Hero at 15 12 aboard the ship", Run("go 15 12", "look"));
 		Assert.Contains("Hero at 16 14", Run("go 16 14", "look"));
-	}
-
-	[Fact]
-	public void PathGoesAroundTheWallOneTurnAStep()
-	{
-		PastIntro();
-		Assert.Contains("Hero at 10 5", Run("go 10 5", "look"));
-		Assert.True(turns > 7, "straight through the wall would be 7 steps, took " + turns);
 	}
 
 	[Fact]
