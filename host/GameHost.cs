@@ -63,7 +63,7 @@ public class GameHost
 			case "look":
 				return Look();
 			case "quit":
-				Engine.stopMessage = "Quit.";
+				Engine.Quit();
 				break;
 			default:
 				return new List<string> { "Commands: tap PATH, drag PATH PATH, go X Z, key escape, wait SECONDS, look, quit" };

@@ -25,7 +25,6 @@ public class Enemy
 	/// </summary>
 	public bool defeated
 	{
-		get { return PlayerPrefs.GetInt(DEFEATED, 0) > 0; }
 		set { PlayerPrefs.SetInt(DEFEATED, value ? 1 : 0); }
 	}
 

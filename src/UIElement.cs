@@ -22,18 +22,12 @@ public class UIElement : AObject {
 		get { return goTransform; }
 	}
 
-	public Transform parent {
-		get { return goTransform.parent; }
-		set { goTransform.parent = value; }
-	}
-
 	public Vector3 localPosition {
 		get { return goTransform.localPosition; }
 		set { goTransform.localPosition = value; }
 	}
 
 	public Vector3 scale {
-		get { return goTransform.localScale; }
 		set { goTransform.localScale = value; }
 	}
 }

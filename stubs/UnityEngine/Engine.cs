@@ -1,6 +1,5 @@
 // Part of the plain stand-in for the Unity engine: the frame loop, scenes and the hooks the host drives.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,20 +10,18 @@ namespace UnityEngine
 	{
 		public const float frameTime = 0.05f;
 		public static string stopMessage;
-		public static readonly List<Exception> errors = new List<Exception>();
 		public static GameObject[] allObjects => objects.Where(g => g).ToArray();
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Call> invokes = new List<Call>();
-		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Call> destroys = new List<Call>();
 		static Dictionary<string, Action> levels = new Dictionary<string, Action>();
 		static string pendingLevel;
 
 		internal class Call
 		{
-			public Object target; public string method; public double due; public float repeat;
-			public Call(Object target, string method, double due, float repeat) { this.target = target; this.method = method; this.due = due; this.repeat = repeat; }
+			public Object target; public string method; public double due;
+			public Call(Object target, string method, double due) { this.target = target; this.method = method; this.due = due; }
 		}
 
 		public static void RegisterLevel(string name, Action build) => levels[name] = build;
@@ -52,18 +49,14 @@ namespace UnityEngine
 			foreach (Call call in invokes.ToArray())
 			{
 				if (call.due > Time.now + 1e-4 || !invokes.Contains(call)) continue;
-				if (call.repeat >= 0) call.due += call.repeat; else invokes.Remove(call);
+				invokes.Remove(call);
 				if (call.target) Send((Component)call.target, call.method);
 			}
 			invokes.RemoveAll(c => !c.target);
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.frame != Time.frameCount && !c.done && Time.now + 1e-4 >= c.wake && (c.waitFor == null || c.waitFor.done)) Step(c);
-			coroutines.RemoveAll(c => c.done);
 			for (int i = 0; i < destroys.Count; i++)
 				if (destroys[i].due <= Time.now + 1e-4) { Kill(destroys[i].target); destroys.RemoveAt(i--); }
 			objects.RemoveAll(g => !g);
 			Input.Clear();
-			Time.frameCount++;
 			Time.now += Time.deltaTime;
 			Time.realtimeSinceStartup += frameTime;
 		}
@@ -73,26 +66,25 @@ namespace UnityEngine
 			foreach (Component c in Live()) Send(c, "OnApplicationPause", paused);
 		}
 
+		public static void Quit()
+		{
+			foreach (Component c in Live()) Send(c, "OnApplicationQuit");
+			stopMessage = "the game has quit";
+		}
+
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray()) if (g && g.transform.parent == null) Kill(g);
-			objects.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); errors.Clear();
+			objects.Clear(); invokes.Clear(); destroys.Clear();
 			pendingLevel = stopMessage = null;
 			Application.loadedLevelName = null;
-			Time.now = Time.frameCount = 0;
+			Time.now = 0;
 			Time.realtimeSinceStartup = 0;
-			Time.timeScale = 1;
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
 		}
 
 		static List<Component> Live() => objects.Where(g => g).SelectMany(g => g.comps).Where(c => c is MonoBehaviour).ToList();
-
-		internal static void Quit()
-		{
-			foreach (Component c in Live()) Send(c, "OnApplicationQuit");
-			stopMessage = "the game has quit";
-		}
 
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static MethodInfo Method(Type type, string name)
@@ -106,36 +98,11 @@ namespace UnityEngine
 
 		internal static void Send(Component c, string name, params object[] args)
 		{
-			if (!(c is MonoBehaviour mb) || !c) return;
+			if (!(c is MonoBehaviour) || !c) return;
 			MethodInfo m = Method(c.GetType(), name);
 			if (m == null) return;
-			try
-			{
-				object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[] { null });
-				if (r is IEnumerator e) mb.StartCoroutine(e);
-			}
-			catch (TargetInvocationException x) { Report(x.InnerException); }
-		}
-
-		static void Report(Exception x)
-		{
-			errors.Add(x);
-			Console.Error.WriteLine(x);
-		}
-
-		internal static void Step(Coroutine c)
-		{
-			if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; return; }
-			try
-			{
-				if (!c.routine.MoveNext()) { c.done = true; return; }
-			}
-			catch (Exception x) { c.done = true; Report(x); return; }
-			c.waitFor = null;
-			object y = c.routine.Current;
-			if (y is WaitForSeconds w) c.wake = Time.now + w.seconds;
-			else if (y is Coroutine other) c.waitFor = other;
-			else if (y is IEnumerator nested) c.waitFor = c.owner.StartCoroutine(nested);
+			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : args.Length > 0 ? args : new object[] { null }); }
+			catch (TargetInvocationException x) { Console.Error.WriteLine(x.InnerException); }
 		}
 
 		// Brings every component of the tree to its state: Awake once active, OnEnable / OnDisable on changes.
@@ -155,9 +122,9 @@ namespace UnityEngine
 			Send(c, on ? "OnEnable" : "OnDisable");
 		}
 
-		internal static void Destroy(Object obj, float t)
+		internal static void Destroy(Object obj)
 		{
-			if (obj) destroys.Add(new Call(obj, null, Time.now + t, -1));
+			if (obj) destroys.Add(new Call(obj, null, Time.now));
 		}
 
 		internal static void Kill(Object obj)
@@ -186,19 +153,15 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double now;
-		public static float timeScale = 1;
-		public static int frameCount;
 		public static float time => (float)now;
-		public static float deltaTime => Engine.frameTime * timeScale;
+		public static float deltaTime => Engine.frameTime;
 		public static float realtimeSinceStartup { get; internal set; }
 	}
 
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying => true;
 		public static void LoadLevel(string name) => Engine.LoadLevel(name);
-		public static void Quit() => Engine.Quit();
 	}
 
 	public static class Screen

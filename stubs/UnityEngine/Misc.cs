@@ -18,44 +18,25 @@ namespace UnityEngine
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteKey(string key) => values.Remove(key);
 		public static void DeleteAll() => values.Clear();
-		public static void Save() { }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => Log(message);
-		public static void LogError(object message) => Log(message);
 	}
 
 	public static class Gizmos
 	{
 		public static Color color;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) : this(type) { m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) : this(type, type2) { m_Type2 = type3; }
-	}
 
-	public enum TextureFormat { Alpha8, RGBA32 }
+	public enum TextureFormat { Alpha8 }
 
 	public class Texture : Object
 	{
@@ -66,30 +47,21 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width; this.height = height;
 			pixels = new Color[width * height];
 		}
 		public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 		public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
 		public void Apply() { }
 	}
 
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-	}
+	public class RenderTexture : Texture { }
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		public Color color = Color.white;
-		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; textures = new Dictionary<string, Texture>(source.textures); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetTexture(string propertyName, Texture texture) => textures[propertyName] = texture;
 		public Texture GetTexture(string propertyName) => textures.TryGetValue(propertyName, out Texture t) ? t : null;
 	}
@@ -97,8 +69,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
-		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+		public Material material;
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -106,7 +77,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f;
 		public RenderTexture targetTexture;
 		public float aspect => Screen.width / (float)Screen.height;
 		public static Camera main => Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -143,6 +114,5 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
 	}
 }

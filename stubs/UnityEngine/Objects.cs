@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objName;
 		public virtual string name { get => objName; set => objName = value; }
-		internal Object Copy() => (Object)MemberwiseClone();
 
 		static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -24,16 +23,10 @@ namespace UnityEngine
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, position, rotation, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
-		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
-		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.Kill(obj);
+		public static void Destroy(Object obj) => Engine.Destroy(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -49,7 +42,6 @@ namespace UnityEngine
 			return result;
 		}
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 	}
 
@@ -58,24 +50,18 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool keep, self = true;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform();
 			transform.go = this;
 			comps.Add(transform);
 			Engine.objects.Add(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
-		public bool activeSelf => self;
 		public bool activeInHierarchy => self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 		public void SetActive(bool value)
 		{
 			if (self == value) return;
@@ -93,10 +79,6 @@ namespace UnityEngine
 		internal Component AddComponent(Type type, bool sync)
 		{
 			if (type == typeof(Transform)) return transform;
-			if (sync)
-				foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-						if (t != null && GetComponent(t) == null) AddComponent(t);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
@@ -107,33 +89,10 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => comps.FirstOrDefault(c => c && type.IsInstanceOfType(c));
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component[] GetComponents(Type type) => comps.Where(c => c && type.IsInstanceOfType(c)).ToArray();
 		public T[] GetComponents<T>() => comps.Where(c => c && c is T).Cast<T>().ToArray();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) =>
-			Subtree().Select(t => t.gameObject).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
-		public Component GetComponentInChildren(Type type) => Subtree().Select(t => t.gameObject).Where(g => g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
-		public bool CompareTag(string t) => tag == t;
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Engine.objects.ToArray())
-			{
-				if (!g || !g.activeInHierarchy) continue;
-				if (name.Contains('/'))
-				{
-					string path = name.TrimStart('/');
-					int i = path.IndexOf('/');
-					if (g.transform.parent == null && g.name == path.Substring(0, i) && g.transform.Find(path.Substring(i + 1)) is Transform t && t.gameObject.activeInHierarchy)
-						return t.gameObject;
-				}
-				else if (g.name == name) return g;
-			}
-			return null;
-		}
+		public T[] GetComponentsInChildren<T>() =>
+			Subtree().Select(t => t.gameObject).Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray();
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 	}
 
 	public class Component : Object
@@ -143,16 +102,11 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
+		public string tag => go.tag;
 		public bool CompareTag(string t) => go.tag == t;
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component[] GetComponents(Type type) => go.GetComponents(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
-		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 	}
 
 	public class Behaviour : Component
@@ -165,38 +119,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class Coroutine : YieldInstruction
-	{
-		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal double wake;
-		internal Coroutine waitFor;
-		internal bool done;
-		internal int frame;
-	}
-
 	public class MonoBehaviour : Behaviour
 	{
-		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Call(this, methodName, Time.now + time, -1));
-		public void CancelInvoke() => Engine.invokes.RemoveAll(c => c.target == this);
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(c => c.target == this && c.method == methodName);
+		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Call(this, methodName, Time.now + time));
 		public bool IsInvoking() => Engine.invokes.Any(c => c.target == this);
-		public bool IsInvoking(string methodName) => Engine.invokes.Any(c => c.target == this && c.method == methodName);
-
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			var c = new Coroutine { owner = this, routine = routine, frame = Time.frameCount };
-			Engine.coroutines.Add(c);
-			Engine.Step(c);
-			return c;
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -207,23 +133,23 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
-		public void SetParent(Transform p, bool worldPositionStays)
+		// Keeps the world position, rotation and scale.
+		public Transform parent
 		{
-			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
-			parentT?.children.Remove(this);
-			parentT = p;
-			p?.children.Add(this);
-			if (worldPositionStays)
+			get => parentT;
+			set
 			{
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				parentT?.children.Remove(this);
+				parentT = value;
+				value?.children.Add(this);
 				position = pos;
 				rotation = rot;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
 				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				Engine.Sync(gameObject);
 			}
-			Engine.Sync(gameObject);
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
@@ -238,10 +164,7 @@ namespace UnityEngine
 			set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
+		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -256,19 +179,10 @@ namespace UnityEngine
 		}
 
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
 		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-				if ((t = t.children.FirstOrDefault(c => c.name == part)) == null) return null;
-			return t;
-		}
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
@@ -276,32 +190,26 @@ namespace UnityEngine
 	{
 		static readonly Assembly core = typeof(object).Assembly;
 
-		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		// The game clones only game objects and components.
+		internal static Object Clone(Object original, Vector3 pos, Quaternion rot)
 		{
-			if (original is GameObject || original is Component)
-			{
-				GameObject src = original as GameObject ?? ((Component)original).gameObject;
-				var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-				GameObject copy = CloneTree(src, map);
-				foreach (var pair in map.ToArray())
-					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), typeof(Component), map, 0);
-				copy.name = src.name + "(Clone)";
-				Transform t = copy.transform;
-				if (parent != null) { t.parentT = parent; parent.children.Add(t); }
-				t.position = pos ?? src.transform.position;
-				t.rotation = rot ?? src.transform.rotation;
-				if (parent == null) t.localScale = src.transform.lossyScale;
-				Engine.Sync(copy);
-				return (Object)map[original];
-			}
-			var o = original.Copy();
-			o.name = original.name + "(Clone)";
-			return o;
+			GameObject src = original as GameObject ?? ((Component)original).gameObject;
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject copy = CloneTree(src, map);
+			foreach (var pair in map.ToArray())
+				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), typeof(Component), map, 0);
+			copy.name = src.name + "(Clone)";
+			Transform t = copy.transform;
+			t.position = pos;
+			t.rotation = rot;
+			t.localScale = src.transform.lossyScale;
+			Engine.Sync(copy);
+			return (Object)map[original];
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, self = src.self };
+			var g = new GameObject(src.name) { tag = src.tag, self = src.self };
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.transform.localPosition = src.transform.localPosition;
