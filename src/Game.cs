@@ -24,7 +24,7 @@ public static class Game
 	/// </summary>
 	public static int sound {
 		get { return PlayerPrefs.GetInt(SOUND, 2); }
-		set { PlayerPrefs.SetInt(SOUND, Mathf.Clamp(value, 0, 2)); }
+		set { PlayerPrefs.SetInt(SOUND, value); }
 	}
 
 	public static void LoadLevel(string name)

@@ -29,8 +29,6 @@ public class HeroController : MonoBehaviour
 	Vector3 home;
 	Vector2 touchStart;
 	bool dragged;
-	World.Location pending;
-	bool hasPending;
 
 	static HeroController controllerReference;
 
@@ -55,7 +53,6 @@ public class HeroController : MonoBehaviour
 		player = Player.Find();
 		hud = UIController.Find<HUD>();
 		home = world.GetPosition(hero.position);
-		if (dynamicCamera != null && dynamicCamera.target == null) dynamicCamera.target = hero.goTransform;
 		hero.onTurnStarted += OnTurnStarted;
 		hero.onTurnEnded += OnTurnEnded;
 		hero.onPathCompleted += OnPathCompleted;
@@ -103,7 +100,6 @@ public class HeroController : MonoBehaviour
 			ship.Replace(place, ship.direction);
 		}
 		if (aboard && ship != null) hero.Board(ship);
-		if (dynamicCamera != null) dynamicCamera.Focus(hero.position);
 		OnTurnEnded(hero);
 		if (onHeroInited != null) onHeroInited(this, hero);
 	}
@@ -111,7 +107,6 @@ public class HeroController : MonoBehaviour
 	public void Interrupt()
 	{
 		target = null;
-		hasPending = false;
 		hero.Interrupt();
 	}
 
@@ -177,11 +172,9 @@ public class HeroController : MonoBehaviour
 			if (onHeroClicked != null) onHeroClicked(this, hero);
 			return;
 		}
-		// A tap while he walks lets him finish the step he is on, then takes the new way.
+		// A tap while he walks stops him at the end of the step he is on.
 		if (hero.isMoving) {
 			Interrupt();
-			pending = location;
-			hasPending = true;
 			return;
 		}
 
@@ -222,12 +215,7 @@ public class HeroController : MonoBehaviour
 	{
 		InteractiveElement element = target;
 		target = null;
-		if (hasPending) {
-			hasPending = false;
-			Go(pending);
-		} else if (element != null) {
-			element.Act(player);
-		}
+		if (element != null) element.Act(player);
 	}
 
 	void OnPlayerUsed(Player player, InteractiveElement element)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The size of a nine-sliced plane, such as a dialog frame. Here it only keeps the size.
+/// The size of a nine-sliced plane, such as a dialog frame.
 /// </summary>
 public class PlaneNineEditor : MonoBehaviour {
 

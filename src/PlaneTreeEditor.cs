@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The size of a three-sliced plane, such as the status bar border. Here it only keeps the size.
+/// The size of a three-sliced plane, such as the status bar border.
 /// </summary>
 public class PlaneTreeEditor : MonoBehaviour {
 

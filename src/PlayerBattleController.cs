@@ -35,12 +35,8 @@ public class PlayerBattleController : FactionController {
 	private Creature active;
 	private MagicScroll scroll;
 	private bool magicUsed;
-	private bool finished;
 
 	void Start() {
-		if (battleCamera == null)
-			battleCamera = Camera.main;
-
 		hud.onDefenceButtonClicked += delegate(BattleHUD a) {
 			if (active != null)
 				TakeActive().Defend();
@@ -164,7 +160,6 @@ public class PlayerBattleController : FactionController {
 	}
 
 	void OnSurrenderConfirmed( SurrenderDialog dialog ) {
-		if (finished) return;
 		Record();
 		battleScenario.Finished();
 		player.Surrender();
@@ -199,7 +194,6 @@ public class PlayerBattleController : FactionController {
 	/// of the enemies slain. Returns how many enemies fell.
 	/// </summary>
 	int Record() {
-		finished = true;
 		active = null;
 		for (var i = 0; i < creatures.Length; i++) {
 			var creature = creatures[i];

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A label. Nothing is drawn here: the host prints the text of every shown label.
+/// A label: a line of text shown in a color.
 /// </summary>
 public class UIText : UIElement {
 

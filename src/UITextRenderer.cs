@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Measures a label: the length of its current text times the width of one character. The label
-/// is the one given, or the one on this object.
+/// Measures a label: the length of its current text times the width of one character.
 /// </summary>
 public class UITextRenderer : MonoBehaviour {
 
@@ -11,8 +10,7 @@ public class UITextRenderer : MonoBehaviour {
 
 	public float textWidth {
 		get {
-			UIText text = label != null ? label : GetComponent<UIText>();
-			return text.text == null ? 0f : text.text.Length * characterWidth;
+			return label.text == null ? 0f : label.text.Length * characterWidth;
 		}
 	}
 }

@@ -18,15 +18,10 @@ public class Unit : AObject {
 		get { return true; }
 	}
 
-	/// <summary>
-	/// A unit nobody drives ends its turn at once.
-	/// </summary>
 	public virtual void StartTurn( Turn turn ) {
 		turn.Init( this );
 		if (onTurnStarted != null)
 			onTurnStarted( this );
-		else
-			turn.Finish();
 	}
 
 	public virtual void OnTurnFinished( Turn turn ) {}

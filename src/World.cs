@@ -57,16 +57,6 @@ public class World : AObject
 		{
 			return z * cols + x;
 		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is Location && ((Location) obj).x == x && ((Location) obj).z == z;
-		}
-
-		public override int GetHashCode()
-		{
-			return x * 7919 + z;
-		}
 	}
 
 	static World worldReference;

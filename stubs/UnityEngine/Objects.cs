@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object b ? this == b : o == null && IsNull(this);
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
