@@ -121,6 +121,7 @@ public static class MapScene
 		spawner.level = 1;
 		spawner.leadership = 1;
 		spawner.reward = 200;
+		spawner.magicPower = 2;
 		spawner.spawnRange = 4;
 
 		var ui = SharedScene.UIRoot<HUD>("HUD", MapHud);

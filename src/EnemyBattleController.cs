@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The side of the stored enemy. It fields the enemy's army and plays its stacks itself: a stack
 /// strikes the nearest opposing stack when it is in reach, else steps to the free cell of its
-/// speed range nearest to that stack; with nothing better to do it defends.
+/// speed range nearest to that stack; with nothing better to do it defends. An enemy with magic
+/// power first reads one scroll a session, as the player's side may.
 /// </summary>
 public class EnemyBattleController : FactionController {
 	const float THINK_DELAY = 0.5f;
@@ -22,6 +23,7 @@ public class EnemyBattleController : FactionController {
 	}
 
 	private Creature active;
+	private int castSession;
 
 	/// <summary>
 	/// Called on the map before the battle scene loads: the enemy is kept where this side reads
@@ -58,6 +60,10 @@ public class EnemyBattleController : FactionController {
 
 	void Act() {
 		var unit = active;
+		if (enemy.magicPower > 0 && castSession != battleScenario.turn.session) {
+			Cast();
+			return;
+		}
 		Creature target = null;
 		foreach (var other in battleScenario.units) {
 			var creature = other as Creature;
@@ -86,6 +92,21 @@ public class EnemyBattleController : FactionController {
 			else
 				unit.Defend();
 		}
+	}
+
+	/// <summary>
+	/// One of the scrolls, not used up, with the enemy's power: an enemy scroll on one of the
+	/// player's stacks, an ally scroll on one of its own. The spell takes the turn; the stack acts
+	/// again right after it.
+	/// </summary>
+	void Cast() {
+		var scrolls = MagicController.Find().scrolls;
+		var scroll = scrolls[Random.Range( 0, scrolls.Length )];
+		var targets = battleScenario.units.FindAll( delegate(Unit unit) {
+			return unit.alive && unit is Creature && (unit.faction == faction) == (scroll.target == MagicTarget.Ally);
+		} );
+		castSession = battleScenario.turn.session;
+		scroll.Apply( (Creature)targets[Random.Range( 0, targets.Count )], battleScenario.CatchTurn(), enemy.magicPower, false );
 	}
 
 	static float Distance( Creature creature, Vector3 point ) {

@@ -18,7 +18,7 @@ public class Gang : InteractiveElement
     /// </summary>
     public Enemy enemy
     {
-        get { return new Enemy(Enemy.Type.Gang, id, setting, army); }
+        get { return new Enemy(Enemy.Type.Gang, id, setting, army, magicPower); }
     }
 
     public Gang Instantiate(Vector3 position, Quaternion rotation, string id)

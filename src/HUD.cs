@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HUD : UIController {
   const int NONE_LAYER = -1;
-  const int DEFAULT_LAYER = 0;
+  public const int DEFAULT_LAYER = 0;
 
   public UIGameObjectController gameObjectController;
   public PlayerStatusBar playerStatusBar;

@@ -144,8 +144,9 @@ public class HeroController : MonoBehaviour
 		} else if (touch.phase == TouchPhase.Moved) {
 			dragged |= (touch.position - touchStart).sqrMagnitude > TAP_DISTANCE * TAP_DISTANCE;
 		} else if (touch.phase == TouchPhase.Ended) {
-			// While a dialog hides the HUD, the map takes no taps.
-			bool captured = UIManager.current != null && UIManager.current.isTouchCaptured || hud != null && !hud.show;
+			// While a dialog hides the HUD or an info screen covers the map, the map takes no taps.
+			bool captured = UIManager.current != null && UIManager.current.isTouchCaptured
+				|| hud != null && (!hud.show || hud.screen.layerIndex != HUD.DEFAULT_LAYER);
 			if (!dragged && !captured) Tap(touch.position);
 			dragged = false;
 		}

@@ -762,6 +762,7 @@ public class Player : AObject
 	public void AddExperience(int value)
 	{
 		var oldRank = rank;
+		AddScore(CalculateScore(value));
 
 		// Experience is capped at the last table entry, 32000. At that value rank is 10, the table
 		// length, and rank can't go higher.

@@ -6,35 +6,9 @@ using Xunit;
 
 public class AfterBattleTests : HostTests
 {
-	const string CRYPT = "go 14 2|go 15 2";
 	const string CASTLE = "go 15 8|go 16 8";
 
 	static Gang gang { get { return (Gang)Object.FindObjectOfType(typeof(Gang)); } }
-
-	static IEnumerable<Creature> Stacks(string faction)
-	{
-		return BattleScenario.Find().units.Cast<Creature>().Where(c => c.faction == faction).ToList();
-	}
-
-	/// <summary>Walks up to a castle or crypt and attacks it.</summary>
-	void Attack(string place)
-	{
-		Run((place + "|tap attackDialog/attackButton|tap tipsDialog/doneButton").Split('|'));
-	}
-
-	/// <summary>Strikes down one side of the battle; returns what the map shows then.</summary>
-	List<string> Beat(string faction = "Enemy")
-	{
-		foreach (var stack in Stacks(faction))
-			stack.Hit(new Strike(DamageType.Magic, 100000), null);
-		return Run("tap defenceButton", "wait 2", "look");
-	}
-
-	List<string> Fight(string place)
-	{
-		Attack(place);
-		return Beat();
-	}
 
 	[Fact]
 	public void FortressShowsItsTroopsAndAttackLoadsItsArmy()
@@ -87,6 +61,7 @@ public class AfterBattleTests : HostTests
 
 		Assert.Equal("Battle", Application.loadedLevelName);
 		Assert.Equal(traitor.count, player.enemy.army.troops.First(t => t.type == traitor.type).count);
+		Assert.Equal(2, player.enemy.magicPower);
 		Assert.NotEqual(army, player.enemy.army.Pack());
 		Run("tap tipsDialog/doneButton");
 		Assert.Contains("  UI/Root/rewardDialog/rewardView/goldLabel: 200", Beat());
@@ -175,6 +150,7 @@ public class AfterBattleTests : HostTests
 		Run("tap rewardDialog/doneButton");
 
 		Assert.Equal(30 * 15, player.exp);
+		Assert.Equal(30 * 15, player.score);
 		Assert.Equal(3, player.army.troops.First(t => t.type == 4).count);
 		Assert.Contains("[UI/Root/newRankDialog]", Run("look"));
 	}

@@ -9,12 +9,12 @@ public class BattleTests : HostTests
 	static readonly string[] endSession = { "tap defenceButton", "tap defenceButton", "tap defenceButton" };
 
 	/// <summary>Stores the enemy as the map does and loads the battle, its tips already seen.</summary>
-	List<string> Battle(string army, Enemy.Type type = Enemy.Type.Gang)
+	List<string> Battle(string army, Enemy.Type type = Enemy.Type.Gang, int magicPower = 0)
 	{
 		if (!player.intro)
 			PastIntro();
 		PlayerPrefs.SetInt("battle.tips", 1);
-		player.LoadBattle(new Enemy(type, "foe", 1, new Army(army)));
+		player.LoadBattle(new Enemy(type, "foe", 1, new Army(army), magicPower));
 		return Run("wait 3", "look");
 	}
 
@@ -187,6 +187,29 @@ public class BattleTests : HostTests
 		Run("tap magicButton", "tap scroll0", "go 0 2");
 
 		Assert.Equal(5, knights.speed);
+	}
+
+	[Fact]
+	public void EnemyWithMagicPowerCastsOnceASessionWithoutUsingUpScrolls()
+	{
+		PastIntro();
+		player.AddScroll("Fireball", 1);
+		PlayerPrefs.SetString("player.0.army", "2:5");
+		Battle("4:1", Enemy.Type.Gang, 2);
+		var magic = MagicController.Find();
+		magic.scrolls = magic.scrolls.Take(1).ToArray();
+		var knights = Stack("Player", "Knight");
+		knights.resistance = 1;
+
+		Run("tap defenceButton");
+		Assert.Equal(new[] { 5f, 35f }, new[] { knights.count, knights.health });
+		knights.resistance = 0;
+		Run("tap defenceButton");
+
+		// One fireball of power 2 on defending knights: (30 + 2 * 5) / 2.
+		Assert.Equal(new[] { 5f, 15f }, new[] { knights.count, knights.health });
+		Assert.Contains("Enemy Skeleton x1 at 5 0", Run("look"));
+		Assert.Equal(1, player.GetScrollCount("Fireball"));
 	}
 
 	[Fact]

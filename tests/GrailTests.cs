@@ -41,16 +41,18 @@ public class GrailTests : HostTests
 	}
 
 	[Fact]
-	public void DiggingOnTheGrailWinsAndStoresAHighscore()
+	public void DiggingOnTheGrailWinsWithTheScoreEarnedAndStoresAHighscore()
 	{
 		PastIntro();
+		Fight(CRYPT);
+		Run("tap rewardDialog/doneButton");
 		var grail = WorldScenario.Find<GrailScenario>().grail.position;
 		Run("go " + grail.x + " " + grail.z);
 
 		var shown = Dig();
 
 		Assert.Contains("Victory", shown);
-		Assert.Contains("Your score : 0", shown);
+		Assert.Contains("Your score : 133", shown);
 		Assert.Single(PlayerPrefsX.GetStringArray("highscores"));
 		Assert.Contains("the scene 'MainMenu' is not part of these files", Run("tap finalDialog/doneButton"));
 	}

@@ -8,6 +8,8 @@ using Xunit;
 
 public abstract class HostTests
 {
+	protected const string CRYPT = "go 14 2|go 15 2";
+
 	protected readonly GameHost host = new GameHost();
 	protected readonly List<string> started;
 
@@ -25,6 +27,31 @@ public abstract class HostTests
 	protected void PastIntro()
 	{
 		Run("tap capitalDialog/doneButton");
+	}
+
+	protected static IEnumerable<Creature> Stacks(string faction)
+	{
+		return BattleScenario.Find().units.Cast<Creature>().Where(c => c.faction == faction).ToList();
+	}
+
+	/// <summary>Walks up to a castle or crypt and attacks it.</summary>
+	protected void Attack(string place)
+	{
+		Run((place + "|tap attackDialog/attackButton|tap tipsDialog/doneButton").Split('|'));
+	}
+
+	/// <summary>Strikes down one side of the battle; returns what the map shows then.</summary>
+	protected List<string> Beat(string faction = "Enemy")
+	{
+		foreach (var stack in Stacks(faction))
+			stack.Hit(new Strike(DamageType.Magic, 100000), null);
+		return Run("tap defenceButton", "wait 2", "look");
+	}
+
+	protected List<string> Fight(string place)
+	{
+		Attack(place);
+		return Beat();
 	}
 
 	protected static Player player { get { return Player.Find(); } }

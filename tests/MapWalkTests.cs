@@ -52,11 +52,11 @@ public class MapWalkTests : HostTests
 	}
 
 	[Fact]
-	public void WallSeaFarShoreAndDialogLeaveHimStanding()
+	public void WallSeaFarShoreDialogAndInfoScreenLeaveHimStanding()
 	{
 		Assert.Contains("Hero at 3 3", Run("go 5 5", "look"));
 		PastIntro();
-		Assert.Contains("Hero at 3 3", Run("go 7 5", "go 5 12", "go 3 15", "look"));
+		Assert.Contains("Hero at 3 3", Run("go 7 5", "go 5 12", "go 3 15", "tap tab2", "go 4 3", "look"));
 		Assert.Equal(0, turns);
 	}
 
