@@ -41,8 +41,8 @@ public static class MapScene
 		var builder = Add<WorldBuilder>("WorldBuilder");
 		var resources = SharedScene.Resources(prefabs.transform);
 		var scrollManager = resources.gameObject.AddComponent<ScrollManager>();
-		// One scroll hides in one of the two chests; the other keeps its gold.
-		scrollManager.scrolls = resources.scrolls.Take(1).ToArray();
+		// One scroll that the guild does not sell, the Curse, hides in one of the two chests; the other keeps its gold.
+		scrollManager.scrolls = new[] { resources.scrolls[3] };
 		scrollManager.scrollCount = 1;
 		var player = SharedScene.PlayerObject(resources.scrolls);
 		player.defaultMoney = 500;
@@ -75,16 +75,16 @@ public static class MapScene
 		barrack.type = 1;
 		barrack.price = 20;
 		barrack.defaultPopulation = 15;
-		var castleBarrack = Element<Barrack>("CastleBarrack", elements, 13, 8);
-		castleBarrack.type = 2;
-		castleBarrack.price = 60;
-		castleBarrack.rank = 1;
-		castleBarrack.defaultPopulation = 6;
 		var castle = Element<Castle>("Tintagel", elements, 16, 8);
 		castle.level = 2;
 		castle.leadership = 400;
 		castle.reward = 500;
-		castle.barrack = castleBarrack;
+		castle.barrack = Add<Barrack>("CastleBarrack", castle.transform, castle.position);
+		castle.barrack.id = "CastleBarrack";
+		castle.barrack.type = 2;
+		castle.barrack.price = 60;
+		castle.barrack.rank = 1;
+		castle.barrack.defaultPopulation = 6;
 		castle.contract = Contract(castle.transform, "Black Knight", "Tintagel", "stealing the king's horse", 300);
 		var crypt = Element<Crypt>("Old Crypt", elements, 15, 2);
 		crypt.level = 3;
@@ -96,15 +96,30 @@ public static class MapScene
 		crypt.barrack.type = 4;
 		crypt.barrack.price = 15;
 		crypt.barrack.defaultPopulation = 20;
+		// A crypt that holds no artifact gives a piece of the grail map.
+		var barrow = Element<Crypt>("Barrow", elements, 1, 9);
+		barrow.level = 2;
+		barrow.leadership = 100;
+		barrow.setting = 1;
+		barrow.barrack = Add<Barrack>("BarrowBarrack", barrow.transform, barrow.position);
+		barrow.barrack.id = "BarrowBarrack";
+		barrow.barrack.type = 4;
+		barrow.barrack.price = 15;
+		barrow.barrack.defaultPopulation = 10;
 		var town = Element<Town>("Avalon", elements, 9, 3);
 		town.crypts = new[] { crypt };
 		town.contract = castle.contract;
 		var chest = Element<Chest>("Chest", elements, 6, 4);
 		chest.gold = 150;
 		Element<Chest>("Chest2", elements, 10, 8).gold = 100;
-		var piece = Element<MapPiece>("MapPiece", elements, 4, 9);
-		piece.model = Add<AObject>("model", piece.transform, piece.position);
-		piece.description = "A piece of the grail map.";
+		// The grail map's pieces: one inland, the rest along the south shore; with the barrow's, 25 in all.
+		var cells = new[] { new Vector2(4, 9) }.Concat(Enumerable.Range(0, 23).Select(x => new Vector2(x, 15))).ToArray();
+		for (int i = 0; i < cells.Length; i++)
+		{
+			var piece = Element<MapPiece>("MapPiece" + i, elements, (int)cells[i].x, (int)cells[i].y);
+			piece.model = Add<AObject>("model", piece.transform, piece.position);
+			piece.description = "A piece of the grail map.";
+		}
 		var guild = Element<MagicGuild>("MagicGuild", elements, 11, 1);
 		guild.scrolls = resources.scrolls.Take(3).ToArray();
 		guild.crystal = Object("crystal", guild.transform).transform;
@@ -169,8 +184,16 @@ public static class MapScene
 			d.creatureInfos = Many<CreatureInfo>("creature", Army.SIZE, d.transform));
 		// The defeat dialog's text is fixed in the scene: the same for a lost battle and a surrender.
 		hud.defeatDialog = UI<DefeatDialog>("defeatDialog", dialogRoot, d => Label("info", d.transform, "The battle is lost. Your hero returns to the capital."));
-		hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
+		// Each layout indicator holds a layer a value of its type, with the views and labels the dialog fills for it.
+		var info = hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
 			d.creatureInfos = Many<CreatureInfo>("creature", 5, d.transform));
+		States<InfoDialogType>(info.type, new[] { info.textLabel }, new[] { info.titleLabel, info.infoLabel },
+			info.creatureInfos.Append<Component>(info.nameLabel).ToArray());
+		var reward = hud.rewardDialog = UI<RewardDialog>("rewardDialog", dialogRoot);
+		States<RewardDialog.Type>(reward.dialogType, new[] { reward.rewardView }, new[] { reward.chestView }, new Component[0],
+			new[] { reward.artifactView }, new[] { reward.scrollView });
+		var congratulation = hud.congratulationDialog = UI<CongratulationDialog>("congratulationDialog", dialogRoot);
+		States<CongarulationDialogType>(congratulation.type, new Component[0], new[] { congratulation.infoLabel });
 		UI<CreatureInfoDialog>("creatureInfoDialog", dialogRoot);
 		// The recruit slider's track runs from 1 left of its centre to 1 right, where its value label sits.
 		hud.recruitDialog = UI<RecruitDialog>("recruitDialog", dialogRoot);
@@ -204,6 +227,7 @@ public static class MapScene
 		settings.soundSlider.maxValue = 2;
 		settings.soundSlider.format = settings.soundSlider.gameObject.AddComponent<UISliderEnumFormat>();
 		((UISliderEnumFormat)settings.soundSlider.format).values = new[] { "Off", "Sounds", "Music" };
+		settings.soundSlider.label.text = "Off";
 	}
 
 	/// <summary>The hero screen's two tabs: the army (troop slots to tap or drag over one another, the weekly
@@ -260,6 +284,17 @@ public static class MapScene
 		});
 		Move(info, contract.transform, "personLabel", "locationLabel", "rewardLabel", "crimeLabel");
 		return info;
+	}
+
+	/// <summary>Gives the indicator a layer for each value of T, named after it, holding the objects of that value.</summary>
+	static void States<T>(UIIndicator indicator, params Component[][] objects) where T : Enum
+	{
+		indicator.states = Enum.GetNames(typeof(T)).Select((name, i) => {
+			var layer = UI<UILayer>(name, indicator.transform);
+			foreach (var component in objects[i])
+				component.transform.parent = layer.transform;
+			return (UIElement)layer;
+		}).ToArray();
 	}
 
 	static UIText Label(string name, Transform parent, string text)

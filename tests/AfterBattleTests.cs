@@ -64,7 +64,7 @@ public class AfterBattleTests : HostTests
 		Assert.Equal(2, player.enemy.magicPower);
 		Assert.NotEqual(army, player.enemy.army.Pack());
 		Run("tap tipsDialog/doneButton");
-		Assert.Contains("  UI/Root/rewardDialog/rewardView/goldLabel: 200", Beat());
+		Assert.Contains("  UI/Root/rewardDialog/dialogType/Reward/rewardView/goldLabel: 200", Beat());
 		Run("tap rewardDialog/doneButton");
 
 		Assert.Equal(700, player.money);
@@ -82,7 +82,7 @@ public class AfterBattleTests : HostTests
 
 		var shown = Fight(CASTLE);
 
-		Assert.Contains("  UI/Root/congratulationDialog/infoLabel: Black Knight was captured.", shown);
+		Assert.Contains("  UI/Root/congratulationDialog/type/ContractAndPromotion/infoLabel: Black Knight was captured.", shown);
 		Assert.Contains("  UI/Root/congratulationDialog/rewardLabel: 800", shown);
 		Run("tap congratulationDialog/doneButton", "tap newRankDialog/doneButton");
 		Assert.Equal(1300, player.money);
@@ -100,11 +100,9 @@ public class AfterBattleTests : HostTests
 		Assert.True(player.GetArtifact(ArtifactType.Sword));
 		Assert.Contains("[UI/Root/recruitDialog]", Run("go 15 2", "look"));
 
-		Engine.RegisterLevel("Map0", () => { MapScene.Build(); InteractiveElement.Find<Crypt>("Old Crypt").artifact = null; });
-		PlayerPrefs.DeleteKey("player.0.enemy.Old Crypt.defeated");
 		Run("tap recruitDialog/exitButton");
 
-		Assert.Contains("Grail Map", Fight("go 15 2"));
+		Assert.Contains("Grail Map", Fight("go 1 8|go 1 9"));
 		Run("tap rewardDialog/doneButton");
 		Assert.NotEqual(0, player.grailMap);
 	}

@@ -40,7 +40,7 @@ public class VisitTests : HostTests
 		var shown = Run("go 4 8", "go 4 9", "tap rewardDialog/doneButton");
 
 		Assert.Equal(500 + chests.Where(c => c.scroll == null).Sum(c => c.gold), player.money);
-		Assert.Equal(1, player.GetScrollCount("Fireball"));
+		Assert.Equal(1, player.GetScrollCount("Curse"));
 		Assert.Contains("Grail Map", shown);
 		Assert.NotEqual(0, player.grailMap);
 		Application.LoadLevel("Map0");
@@ -81,7 +81,8 @@ public class VisitTests : HostTests
 	public void RecruitDialogRefusesLowRankFullArmyAndNoUnits()
 	{
 		PastIntro();
-		Assert.Contains("Your rank is too low.", Run("go 12 8", "go 13 8"));
+		PlayerPrefs.SetInt("player.0.enemy.Tintagel.defeated", 1);
+		Assert.Contains("Your rank is too low.", Run("go 15 8", "go 16 8"));
 		Assert.True(Disabled("recruitDialog/recruitButton"));
 
 		PlayerPrefs.SetString("player.0.army", "0:20;2:5;3:5;4:5;5:5");
