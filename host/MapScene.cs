@@ -79,33 +79,21 @@ public static class MapScene
 		castle.level = 2;
 		castle.leadership = 400;
 		castle.reward = 500;
-		castle.barrack = Add<Barrack>("CastleBarrack", castle.transform, castle.position);
-		castle.barrack.id = "CastleBarrack";
-		castle.barrack.type = 2;
-		castle.barrack.price = 60;
+		castle.barrack = OwnBarrack(castle, "CastleBarrack", 2, 60, 6);
 		castle.barrack.rank = 1;
-		castle.barrack.defaultPopulation = 6;
 		castle.contract = Contract(castle.transform, "Black Knight", "Tintagel", "stealing the king's horse", 300);
 		var crypt = Element<Crypt>("Old Crypt", elements, 15, 2);
 		crypt.level = 3;
 		crypt.leadership = 150;
 		crypt.artifact = resources.GetComponent<ArtifactManager>().artifacts[0];
 		crypt.setting = 1;
-		crypt.barrack = Add<Barrack>("CryptBarrack", crypt.transform, crypt.position);
-		crypt.barrack.id = "CryptBarrack";
-		crypt.barrack.type = 4;
-		crypt.barrack.price = 15;
-		crypt.barrack.defaultPopulation = 20;
+		crypt.barrack = OwnBarrack(crypt, "CryptBarrack", 4, 15, 20);
 		// A crypt that holds no artifact gives a piece of the grail map.
 		var barrow = Element<Crypt>("Barrow", elements, 1, 9);
 		barrow.level = 2;
 		barrow.leadership = 100;
 		barrow.setting = 1;
-		barrow.barrack = Add<Barrack>("BarrowBarrack", barrow.transform, barrow.position);
-		barrow.barrack.id = "BarrowBarrack";
-		barrow.barrack.type = 4;
-		barrow.barrack.price = 15;
-		barrow.barrack.defaultPopulation = 10;
+		barrow.barrack = OwnBarrack(barrow, "BarrowBarrack", 4, 15, 10);
 		var town = Element<Town>("Avalon", elements, 9, 3);
 		town.crypts = new[] { crypt };
 		town.contract = castle.contract;
@@ -321,6 +309,17 @@ public static class MapScene
 		element.obstacle = true;
 		element.initInWorld = true;
 		return element;
+	}
+
+	/// <summary>A fortress's own barrack: on its cell, reached through it once it is taken.</summary>
+	static Barrack OwnBarrack(Fortress fortress, string id, int type, int price, int population)
+	{
+		var barrack = Add<Barrack>(id, fortress.transform, fortress.position);
+		barrack.id = id;
+		barrack.type = type;
+		barrack.price = price;
+		barrack.defaultPopulation = population;
+		return barrack;
 	}
 
 	static Movement AddMovement(AObject owner, Movement.Type type, float speed)
