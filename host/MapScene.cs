@@ -215,7 +215,6 @@ public static class MapScene
 		settings.soundSlider.maxValue = 2;
 		settings.soundSlider.format = settings.soundSlider.gameObject.AddComponent<UISliderEnumFormat>();
 		((UISliderEnumFormat)settings.soundSlider.format).values = new[] { "Off", "Sounds", "Music" };
-		settings.soundSlider.label.text = "Off";
 	}
 
 	/// <summary>The hero screen's two tabs: the army (troop slots to tap or drag over one another, the weekly

@@ -33,7 +33,7 @@ public class AchievementBanner : UIContainer
 			timer -= Time.deltaTime;
 			
 			if (timer <= 0)
-				show = false;
+				base.show = false;
 		}
 	}
 	

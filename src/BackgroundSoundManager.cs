@@ -75,8 +75,8 @@ public class BackgroundSoundManager : MonoBehaviour {
 			}
 			else {
 				// The switch happens once, at the midpoint, and from then on volume holds the new
-				// clip's target.
-				if ( audioSource.clip != nextClip ) {
+				// clip's target. A stopped source plays again even when the clip is the same.
+				if ( audioSource.clip != nextClip || !audioSource.isPlaying ) {
 					volume = nextClipVolume;
 					audioSource.clip = nextClip;
 					audioSource.Play();
@@ -153,6 +153,7 @@ public class BackgroundSoundManager : MonoBehaviour {
 
 
 	public void Stop( bool fade = true ) {
+		shuffle = false;
 		if (fade) {
 			state = State.FadeOut;
 			timer = fadeTime / 2.0f;

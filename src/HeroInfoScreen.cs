@@ -249,7 +249,7 @@ public class HeroInfoScreen : ScreenController {
 
   void Update() {
     // Escape is ignored while a dialog is open over this screen, so it closes the dialog only.
-    if (view.show && !creatureInfoDialog.show && !itemInfoDialog.show) {
+    if (view.show && !creatureInfoDialog.show && !creatureDismissDialog.show && !itemInfoDialog.show) {
       if (Input.GetKeyDown(KeyCode.Escape)) {
         isFocused = true;
       }

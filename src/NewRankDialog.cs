@@ -56,7 +56,7 @@ public class NewRankDialog : Dialog
 	public void Show(string rank, int salary, List<PlayerSkill> skills)
 	{
 		this.skills = skills;
-		rankLabel.text = string.Format(PROMOTION_FORMAT, rank);
+		rankLabel.text = string.Format(PROMOTION_FORMAT, rank) + " " + string.Format(SALARY_FORMAT, salary);
 		
 		if (skills.Count > 1) {
 			

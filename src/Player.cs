@@ -726,11 +726,12 @@ public class Player : AObject
 			onPlayerExited(this);
 		}
 
-		// Pausing adds the elapsed time. Resuming restarts the timer so the paused time isn't
-		// counted.
+		// Pausing adds the elapsed time and restarts the timer, so it isn't added twice. Resuming
+		// restarts the timer so the paused time isn't counted.
 		if (pause)
 		{
 			Game.time += (Time.realtimeSinceStartup - time);
+			time = Time.realtimeSinceStartup;
 		}
 		else
 		{

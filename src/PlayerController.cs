@@ -41,6 +41,8 @@ public class PlayerController : MonoBehaviour
 	private Artifact artifact;
 	
 	private InteractiveElement item;
+	// Elements taken while another Take is still open wait here, one for each queued Take state.
+	private Queue<InteractiveElement> items = new Queue<InteractiveElement>();
 	private InteractiveElement place;
 	
 	private Gang gang;
@@ -545,6 +547,7 @@ public class PlayerController : MonoBehaviour
 				break;
 			case State.Take:
 				SoundManager.PlayClip(SoundManager.Clip.OpenChest);
+				item = items.Dequeue();
 				Chest chest = item as Chest;
 				if (chest != null)
 				{
@@ -649,7 +652,7 @@ public class PlayerController : MonoBehaviour
 	
 	private void OnPlayerTook(Player player, InteractiveElement element)
 	{
-		item = element;
+		items.Enqueue(element);
 		
 		AddState(State.Take);
 	}

@@ -39,8 +39,9 @@ public class ScrollManager : WorldBuilderListener
             {
                 for (int j = 0; j < scrollCount; j++)
                 {
-                    string id = map[i * scrollCount + j];
-                    // Slots left empty when chests ran out stay null and are skipped.
+                    // Slots left empty when chests ran out, or missing from a map saved with fewer
+                    // scrolls, stay null and are skipped.
+                    string id = i * scrollCount + j < map.Length ? map[i * scrollCount + j] : null;
                     if (id != null)
                     {
                         for (int c = 0; c < chests.Count; c++)

@@ -21,7 +21,8 @@ public class UISlider : UIContainer, UIEventListener {
 	bool isDisabled = false;
 	bool isFocused = false;
 
-	public int currentValue {get; private set;}
+	// Starts outside any range, so the first SetValue always places the handle and writes the label.
+	public int currentValue {get; private set;} = int.MinValue;
 
 	Vector3 center;
 	Rect rect;
@@ -94,13 +95,13 @@ public class UISlider : UIContainer, UIEventListener {
 			p = uiTransform.InverseTransformPoint(touch.ray.origin);
 			// This converts local x to a step index. With length 200 and range 0..10, x -100 gives
 			// 0 and x 40 gives 7.
-			var valueBegan = Mathf.RoundToInt((p.x + (Vector3.right * length/2f).x) / (length/Mathf.Max(maxValue-minValue, 2))) + minValue;
+			var valueBegan = Mathf.RoundToInt((p.x + (Vector3.right * length/2f).x) / (length/Mathf.Max(maxValue-minValue, 1))) + minValue;
 			SetValue(valueBegan);
 			break;
 		case TouchPhase.Moved:
 		case TouchPhase.Stationary:
 			p = uiTransform.InverseTransformPoint(touch.ray.origin);
-			var value = Mathf.RoundToInt((p.x + (Vector3.right * length/2f).x) / (length/Mathf.Max(maxValue-minValue, 2))) + minValue;
+			var value = Mathf.RoundToInt((p.x + (Vector3.right * length/2f).x) / (length/Mathf.Max(maxValue-minValue, 1))) + minValue;
 			SetValue(value);
 			break;
 		case TouchPhase.Canceled:

@@ -117,6 +117,13 @@ public class InfoTests : HostTests
 		Assert.False(music.mute);
 		Assert.Equal(2, Game.sound);
 
+		// A fresh dialog opened on Off writes its label and puts the handle at the track's left end.
+		Game.sound = 0;
+		Application.LoadLevel("Map0");
+		Assert.Contains("Off", Run("wait 1", "key escape"));
+		Assert.Equal(-1f, GameHost.Find("settingsDialog/soundSlider/slider").transform.localPosition.x);
+		Run("tap settingsDialog/closeButton");
+
 		Run("tap settingsDialog/quitButton", "tap confirmDialog/cancelButton");
 		Assert.False(host.stopped);
 		var shown = Run("tap playerStatusBar/exitButton", "tap settingsDialog/quitButton", "tap confirmDialog/okButton");
@@ -142,5 +149,19 @@ public class InfoTests : HostTests
 		PastIntro();
 		Run("go 5 4", "go 6 4");
 		Assert.Equal("clip3", Object.FindObjectOfType<SoundManager>().audioSource.clip.name);
+	}
+
+	[Fact]
+	public void StoppedThemeStaysSilentUntilAskedForAgain()
+	{
+		var manager = BackgroundSoundManager.Find();
+		Run("wait 1");
+		BackgroundSoundManager.StopTheme();
+		Run("wait 2");
+		Assert.False(manager.audioSource.isPlaying);
+
+		manager.Play(manager.audioSource.clip, true, false);
+		Run("wait 1");
+		Assert.True(manager.audioSource.isPlaying);
 	}
 }

@@ -48,7 +48,7 @@ public class RankTests : HostTests
 		PastIntro();
 		player.AddExperience(150);
 		var shown = Run("wait 0.1");
-		Assert.Contains("King admires your bravery and promotes you to Squire.", shown);
+		Assert.Contains("King admires your bravery and promotes you to Squire. Your salary is increased to 150 gold per week.", shown);
 
 		var title = GameHost.Find("choice/skill1/view/titleLabel").GetComponent<UIText>().text;
 		var skill = skills.skills.First(s => s.name == title);

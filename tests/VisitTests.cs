@@ -1,5 +1,7 @@
 // Visiting the map's places: the town's contract, chests and the map piece, recruiting, the magic guild.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,6 +48,35 @@ public class VisitTests : HostTests
 		Application.LoadLevel("Map0");
 		Assert.DoesNotContain("Chest", Run("wait 1", "go 5 4", "go 6 4"));
 		Assert.Contains("Hero at 6 4", Run("look"));
+	}
+
+	[Fact]
+	public void TakesQueuedTogetherEachOpenTheirOwnChest()
+	{
+		PastIntro();
+		var chests = InteractiveElement.FindAll<Chest>();
+
+		foreach (var chest in chests)
+			chest.Act(player);
+		Run("tap rewardDialog/doneButton", "tap rewardDialog/doneButton");
+
+		Assert.Equal(500 + chests.Where(c => c.scroll == null).Sum(c => c.gold), player.money);
+		Assert.Equal(1, player.GetScrollCount("Curse"));
+	}
+
+	[Fact]
+	public void ScrollMapSavedWithFewerScrollsStillLoads()
+	{
+		var errors = new StringWriter();
+		var standardError = Console.Error;
+		Console.SetError(errors);
+		PlayerPrefsX.SetStringArray("player.0.scroll.map", new string[0]);
+		Application.LoadLevel("Map0");
+		Run("wait 1");
+		Console.SetError(standardError);
+
+		// The stand-in, as the engine does, writes an exception thrown while the map loads there.
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]
