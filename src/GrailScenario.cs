@@ -129,8 +129,8 @@ public class GrailScenario : WorldScenario {
 			points.Add(point);
 			hud.messageDialog.Show(MESSAGE, NOTHING_FOUND);
 		
-			// A miss passes diggingTime * 10 to NextTurn, which is 70 with the default value.
-			world.worldTime.NextTurn (diggingTime * 10);
+			// A miss passes diggingTime * TURNS_PER_DAY to NextTurn, which is 70 with the default value.
+			world.worldTime.NextTurn (diggingTime * WorldTime.TURNS_PER_DAY);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class KnowledgeSkill : PlayerSkill
 			return valueA < valueB ? -1 : valueA > valueB ? 1 : 0;
 		}
 		
-		public bool Equel(MagicScroll a, MagicScroll b)
+		public bool Equal(MagicScroll a, MagicScroll b)
 		{
 			int valueA = map.ContainsKey(a) ? map[a] : 0;
 			int valueB = map.ContainsKey(b) ? map[b] : 0;
@@ -158,7 +158,7 @@ public class KnowledgeSkill : PlayerSkill
 		int index = 0;
 		for (int i = 1; i < list.Count; i ++)
 		{
-			if (comparer.Equel(list[i - 1], list[i]))
+			if (comparer.Equal(list[i - 1], list[i]))
 			{
 				index = i;
 			}

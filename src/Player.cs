@@ -90,7 +90,7 @@ public class Player : AObject
 		get { return string.Format("player.{0}.grail", id); }
 	}
 	
-	static string ATRIFACTS
+	static string ARTIFACTS
 	{
 		get { return string.Format("player.{0}.artifacts", id); }
 	}
@@ -477,7 +477,7 @@ public class Player : AObject
 	
 	public int artifacts
 	{
-		get { return PlayerPrefs.GetInt(ATRIFACTS, 0); }
+		get { return PlayerPrefs.GetInt(ARTIFACTS, 0); }
 	}
 	
 	public string title
@@ -788,7 +788,7 @@ public class Player : AObject
 	public int CalculateScore(int value)
 	{
 		// Score scales with difficulty. Example: value 100 at difficulty 1 gives 150.
-		return Mathf.RoundToInt(multiplier * (float)value);
+		return Mathf.RoundToInt(multiplier * value);
 	}
 
 	#region Artifacts
@@ -830,9 +830,7 @@ public class Player : AObject
 				// low-numbered pieces are revealed first. With 10 free pieces (9 after holding one
 				// back), the pick is one of indices 0..4.
 				var index = UnityEngine.Random.Range(0, Mathf.Min(availablePieces.Count, MAX_RANDOM_PIECES));
-				// Piece indices stay below GRAIL_MAP_PIECES (25), so the mask never shifts past
-				// bit 31 of the int.
-				map |= (1 << (availablePieces[index] & 31));
+				map |= (1 << availablePieces[index]);
 				availablePieces.RemoveAt(index);
 				value--;
 			}
@@ -874,9 +872,9 @@ public class Player : AObject
 			
 			// Adds the bit only if it is not already set, so the sum acts as an OR and never
 			// carries into another bit.
-			artifact += (1 << (type & 31));
+			artifact += (1 << type);
 			
-			PlayerPrefs.SetInt(ATRIFACTS, artifact);
+			PlayerPrefs.SetInt(ARTIFACTS, artifact);
 		}
 	}
 	

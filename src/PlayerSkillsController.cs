@@ -117,7 +117,7 @@ public class PlayerSkillsController : MonoBehaviour {
 	/// Returns non-branch skills below max level. When availableNewSkill is false, only skills
 	/// already learned (level &gt; 0) stay, because there is no free slot for a new one.
 	/// </summary>
-	List<PlayerSkill> GetAvaibleAdditionSkills( int hero, bool availableNewSkill ) {
+	List<PlayerSkill> GetAvailableAdditionSkills( int hero, bool availableNewSkill ) {
 		var list = new List<PlayerSkill>( skills );
 
 		//remove branch skills
@@ -167,7 +167,7 @@ public class PlayerSkillsController : MonoBehaviour {
 		}
 
 		//get the other skills
-		var additional = GetAvaibleAdditionSkills(hero, GetFreeSlots() > 0);
+		var additional = GetAvailableAdditionSkills(hero, GetFreeSlots() > 0);
 		while (list.Count < 2) {
 			if (additional.Count > 0) {	
 				var skill = additional[Random.Range(0, additional.Count)];
