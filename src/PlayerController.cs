@@ -19,7 +19,7 @@ public class PlayerController : MonoBehaviour
 	
 	private const string QUIT = "Quit";
 	
-	private const string COMFIRM_TEXT = "Do you really want to quit to Main Menu?";
+	private const string CONFIRM_TEXT = "Do you really want to quit to Main Menu?";
 	
 	private const string JOIN = "Join";
 	private const string JOIN_FORMAT = "{0} {1}, desires of greatest glory, wish to join your.";
@@ -51,7 +51,7 @@ public class PlayerController : MonoBehaviour
 	private Vector3 enemyPosition;
 
 	public static event System.Action<PlayerController> onChestTaken;
-	public static event System.Action<PlayerController> onCaslteCaptured;
+	public static event System.Action<PlayerController> onCastleCaptured;
 	public static event System.Action<PlayerController> onCryptCaptured;
 	public static event System.Action<PlayerController> onContractCompleted;
 	
@@ -327,7 +327,7 @@ public class PlayerController : MonoBehaviour
 		hud.confirmDialog.onConfirmed += OnExitConfirmed;
 		hud.confirmDialog.onClosed += OnExitCanceled;
 		
-		hud.confirmDialog.Show(QUIT, COMFIRM_TEXT);
+		hud.confirmDialog.Show(QUIT, CONFIRM_TEXT);
 	}
 	
 	private void OnExitCanceled(Dialog dialog)
@@ -415,7 +415,7 @@ public class PlayerController : MonoBehaviour
 							// dismissed and its full wage is subtracted.
 							if(troop.count * amount - amount > left)
 							{
-								player.army.RemoveCreature(troop.type, Mathf.CeilToInt((float)left / (float)amount));
+								player.army.RemoveCreature(troop.type, Mathf.CeilToInt((float)left / amount));
 								left = 0;
 							}
 							else
@@ -551,7 +551,7 @@ public class PlayerController : MonoBehaviour
 				Chest chest = item as Chest;
 				if (chest != null)
 				{
-					hud.rewardDialog.onClosed += OnCheshTaken;
+					hud.rewardDialog.onClosed += OnChestTaken;
 					if (chest.scroll != null)
 					{
 						hud.rewardDialog.ShowScroll(chest.scroll);
@@ -587,9 +587,9 @@ public class PlayerController : MonoBehaviour
 		EndState(State.Take);
 	}
 
-	private void OnCheshTaken(Dialog dialog)
+	private void OnChestTaken(Dialog dialog)
 	{
-		dialog.onClosed 	-= 	OnCheshTaken;
+		dialog.onClosed 	-= 	OnChestTaken;
 
 		Chest chest = (Chest) item;
 		if (chest.scroll != null)
@@ -686,9 +686,9 @@ public class PlayerController : MonoBehaviour
 		player.AddExperience(player.battleExp);
 		player.ResetState();
 		
-		if (onCaslteCaptured != null)
+		if (onCastleCaptured != null)
 		{
-			onCaslteCaptured.Invoke(this);
+			onCastleCaptured.Invoke(this);
 		}
 	}
 	
@@ -701,9 +701,9 @@ public class PlayerController : MonoBehaviour
 		player.AddExperience(player.battleExp);
 		player.ResetState();
 		
-		if (onCaslteCaptured != null)
+		if (onCastleCaptured != null)
 		{
-			onCaslteCaptured.Invoke(this);
+			onCastleCaptured.Invoke(this);
 		}
 		
 		if (onContractCompleted != null)
