@@ -5,7 +5,7 @@ public class MapRenderer : AObject
     public Camera renderCamera;
 
     //getters
-    public Texture mapTaxture { get { return renderCamera.targetTexture; } }
+    public Texture mapTexture { get { return renderCamera.targetTexture; } }
 
     void Start()
     {

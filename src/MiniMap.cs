@@ -60,7 +60,7 @@ public class MiniMap : UIContainer
             // Square range test on x and z; y is ignored.
             if (IsRangeLow(position, origin, visibleRange))
             {
-                Mark mark = (activeCount < marks.Count) ? marks[activeCount] : InstatiateMark();
+                Mark mark = (activeCount < marks.Count) ? marks[activeCount] : InstantiateMark();
                 activeCount++;
                 // World offset turned into map units, with world z shown on the UI y axis.
                 Vector3 vectorToShow = (position - origin) / scaleRate;
@@ -93,7 +93,7 @@ public class MiniMap : UIContainer
         UpdateLocation();
     }
 
-    Mark InstatiateMark()
+    Mark InstantiateMark()
     {
         Mark mark = markPrefab.Instantiate(position, rotation, uiTransform);
         mark.SetVisible(show);

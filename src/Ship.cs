@@ -62,7 +62,7 @@ public class Ship : InteractiveElement
 
     public Ship Instantiate(Vector3 position, Quaternion rotation)
     {
-        return (Ship)Instantiate(this, position, rotation);
+        return Instantiate(this, position, rotation);
     }
 
     void Start()
