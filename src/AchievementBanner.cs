@@ -45,7 +45,7 @@ public class AchievementBanner : UIContainer
 	{
 		textLabel.text = text;
 		timer = time;
-		show = isVisible && true;
+		show = isVisible;
 		
 		SoundManager.PlayClip(SoundManager.Clip.WeeklyReport);
 	}

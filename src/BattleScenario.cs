@@ -267,7 +267,7 @@ public class BattleScenario : MonoBehaviour {
 		
 		
 		/// <summary>
-		/// Tries GetCreatureCount spawns. A null or non-Unit creature is skipped, so a side can
+		/// Tries GetCreatureCount spawns. A null creature is skipped, so a side can
 		/// field fewer units.
 		/// </summary>
 		public void Init( List<Unit> units ) {
@@ -277,7 +277,7 @@ public class BattleScenario : MonoBehaviour {
 			for (var i = 0; i < count; i++) {
 				var block = world.GetBlock<BattleFieldBlock>( factionController.GetSpawnPoint(i) );
 				
-				var unit = factionController.GetCreature( i, block ) as Unit;
+				var unit = factionController.GetCreature( i, block );
 				if (unit != null) {
 					units.Add( unit );
 				}

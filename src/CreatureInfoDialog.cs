@@ -87,7 +87,7 @@ public class CreatureInfoDialog : Dialog
 		
 		iconView.texture = icon;
 		
-		racesIndicator.SetState((int)race);
+		racesIndicator.SetState(race);
 		
 		if (dismissButton != null)
 			dismissButton.disable = disableDismiss;
@@ -122,7 +122,7 @@ public class CreatureInfoDialog : Dialog
 		
 		iconView.texture = icon;
 		
-		racesIndicator.SetState((int)race);
+		racesIndicator.SetState(race);
 		
 		if (dismissButton != null)
 			dismissButton.disable = disableDismiss;

@@ -104,7 +104,7 @@ public class RecruitDialog : Dialog
 			speedLabel.text = barrack.speed;
 			feeLabel.text = barrack.fee;
 			specialLabel.text = barrack.special;
-			raceIndicator.SetState((int)barrack.race);
+			raceIndicator.SetState(barrack.race);
 			
 			UpdateInfo();
 		}

@@ -23,7 +23,7 @@ public class WeeklyReport : UIContainer {
     }
     set {
       isVisible = value;
-      base.show = value && timer > 0 ? true : false;
+      base.show = value && timer > 0;
     }
   }
 
@@ -47,7 +47,7 @@ public class WeeklyReport : UIContainer {
 
     // Restarting the timer before setting show lets the report appear for another "time" seconds.
     timer = time;
-    show = (isVisible && true);
+    show = isVisible;
 
     SoundManager.PlayClip(SoundManager.Clip.WeeklyReport);
   }
