@@ -174,7 +174,7 @@ public static class MapScene
 		hud.defeatDialog = UI<DefeatDialog>("defeatDialog", dialogRoot, d => Label("info", d.transform, "The battle is lost. Your hero returns to the capital."));
 		// Each layout indicator holds a layer a value of its type, with the views and labels the dialog fills for it.
 		var info = hud.infoDialog = UI<InfoDialog>("infoDialog", dialogRoot, d =>
-			d.creatureInfos = Many<CreatureInfo>("creature", 5, d.transform));
+			d.creatureInfos = Many<CreatureInfo>("creature", Army.SIZE, d.transform));
 		States<InfoDialogType>(info.type, new[] { info.textLabel }, new[] { info.titleLabel, info.infoLabel },
 			info.creatureInfos.Append<Component>(info.nameLabel).ToArray());
 		var reward = hud.rewardDialog = UI<RewardDialog>("rewardDialog", dialogRoot);
