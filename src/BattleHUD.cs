@@ -61,7 +61,7 @@ public class BattleHUD : UIController
 	
 	public void Show()
 	{		
-		var controller = rootControler as UIStatesController;
+		var controller = rootController as UIStatesController;
 		
 		controller.Show(name);
 	}
@@ -71,7 +71,7 @@ public class BattleHUD : UIController
 	/// </summary>
 	public void Hide()
 	{
-		var controller = rootControler as UIStatesController;
+		var controller = rootController as UIStatesController;
 		
 		controller.Show("None");
 	}

@@ -22,7 +22,7 @@ public class Dialog : UIController
 	{
 		// Assumes the root controller is a UIStatesController; otherwise controller is null and
 		// Show throws.
-		var controller = rootControler as UIStatesController;
+		var controller = rootController as UIStatesController;
 		
 		controller.Show(name);
 		

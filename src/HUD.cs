@@ -144,7 +144,7 @@ public class HUD : UIController {
   }
 
   public void Show() {
-    UIStatesController rootController = rootControler as UIStatesController;
+    UIStatesController rootController = this.rootController as UIStatesController;
 
     rootController.Show(transform.name);
   }

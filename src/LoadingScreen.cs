@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class LoadingScreen : UIController {
   public void Show() {
-    UIStatesController rootController = rootControler as UIStatesController;
+    UIStatesController rootController = this.rootController as UIStatesController;
 
     rootController.Show(transform.name);
   }

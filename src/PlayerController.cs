@@ -163,7 +163,7 @@ public class PlayerController : MonoBehaviour
 				if (artifact != null)
 				{
 					hud.rewardDialog.onClosed += OnArtifactTaken;
-					hud.rewardDialog.ShowArfifact(artifact);
+					hud.rewardDialog.ShowArtifact(artifact);
 				}
 				else
 				{
@@ -273,7 +273,7 @@ public class PlayerController : MonoBehaviour
 	{
 		SoundManager.PlayClip(SoundManager.Clip.Notify);
 		
-		List<PlayerSkill> skills = player.skillsController.GetAvaibleSkills(Player.hero);
+		List<PlayerSkill> skills = player.skillsController.GetAvailableSkills(Player.hero);
 		
 		hud.newRankDialog.onClosed 	+= 	OnRankDialogClosed;
         hud.newRankDialog.Show(player.title, scenario.GetWeekSalary(player.rank), skills);

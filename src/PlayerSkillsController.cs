@@ -156,7 +156,7 @@ public class PlayerSkillsController : MonoBehaviour {
 	/// returns fewer when the pools run dry. Each pick is removed from the extras pool, so no skill
 	/// is offered twice.
 	/// </summary>
-	public List<PlayerSkill> GetAvaibleSkills( int hero ) {
+	public List<PlayerSkill> GetAvailableSkills( int hero ) {
 		var list = new List<PlayerSkill>();
 
 		//get skills of branch

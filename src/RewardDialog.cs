@@ -73,7 +73,7 @@ public class RewardDialog : Dialog
 		Show();
 	}
 	
-	public void ShowArfifact(Artifact artifact)
+	public void ShowArtifact(Artifact artifact)
 	{
 		var type = (int)Type.Artifact;
 		

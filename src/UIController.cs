@@ -28,7 +28,7 @@ public class UIController : MonoBehaviour {
 	/// <summary>
 	/// The topmost controller among the ancestors, or this one when there is none.
 	/// </summary>
-	public UIController rootControler {
+	public UIController rootController {
 		get {
 			UIController root = this;
 			for (Transform t = transform.parent; t != null; t = t.parent) {
